@@ -1,0 +1,31 @@
+using ValnoNor.Utils;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ValnoNor.Games.Common
+{
+    public class ColouringHelp : Help
+    {
+        public ColouringHelp ()
+        {
+        }
+
+        /// <summary>
+        /// Fills page 1's title and two text fields from the help/colouring config entries with ids
+        /// title, text1 and text2. The named children must exist or this throws.
+        /// </summary>
+        protected override void SetupPages()
+        {
+            base.SetupPages();
+
+            Transform page = (Transform)transform.Find("panel/Page1");
+            GameObject po = ((Transform)page.transform.Find("Title")).gameObject;
+            po.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/colouring/page1/text", "title", "id");
+            po = ((Transform)page.transform.Find("Text1")).gameObject;
+            po.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/colouring/page1/text", "text1", "id");
+            po = ((Transform)page.transform.Find("Text2")).gameObject;
+            po.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/colouring/page1/text", "text2", "id");
+        }
+    }
+}
