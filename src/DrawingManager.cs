@@ -247,7 +247,8 @@ public class DrawingManager
 
     public void DeleteDrawing(string drawingID)
     {
-        
+        foreach (string folder in DrawingsContentFolders)
+            if (drawingID.Length > 0 && Directory.Exists(folder + "/" + drawingID)) Directory.Delete(folder + "/" + drawingID, true);
     }
 
 	/// <summary>

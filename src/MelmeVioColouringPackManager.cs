@@ -221,8 +221,8 @@ public class MelmeVioColouringPackManager
 			MelmeVioColouringPackContents pack = new MelmeVioColouringPackContents(packXML);
 			
 			ArrayList assets = new ArrayList();
-			// Only PACK_PAGE yields assets; every other type returns an empty list.
-			if (assetType == MelmeVioColouringAssetType.PACK_PAGE)
+			// SetupPackAssets types every pack asset Colouring, so only Colouring yields assets.
+			if (assetType == MelmeVioColouringAssetType.Colouring)
 				assets = pack.Colouring;
 			
 			

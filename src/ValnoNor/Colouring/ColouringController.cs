@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace ValnoNor.Colouring
 {
+	using Input = UnityEngine.Input;
   /// <summary>
   ///   Controls the flow of the colouring picture. It allows you to pan and zoom the picture, and to switch between
   ///   drawing mode and colour pick mode

@@ -17,6 +17,7 @@ using VoxelBusters.Utility;
 
 namespace ValnoNor.Colouring
 {
+	using Input = UnityEngine.Input;
 	/// <summary>
 	/// Scene for colouring one drawing. Flow is STATE_GAME, then a short STATE_LOAD pause with the
 	/// loader shown, then menu exit, the end/share screen, or a gallery save.

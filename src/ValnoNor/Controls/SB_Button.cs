@@ -9,6 +9,7 @@ using UnityEngine.UI;
 
 namespace ValnoNor.Controls
 {
+	using Input = UnityEngine.Input;
 	/// <summary>
 	/// Sprite button that swaps sprites, plays Idle/Hover/Press/Release animator states and sounds,
 	/// and can report a drag from press to release.

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 namespace ValnoNor.Controls
 {
+	using Input = UnityEngine.Input;
 	/// <summary>
 	/// Two-part on/off switch driven by polling mouse release against the On and Off colliders, not
 	/// by Unity mouse events.

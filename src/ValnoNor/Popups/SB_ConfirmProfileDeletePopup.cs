@@ -1,7 +1,6 @@
 using UnityEngine;
 using ValnoNor.Base;
 using ValnoNor.Sound;
-using ValnoNor.Text;
 using ValnoNor.Data;
 using ValnoNor.UI;
 using ValnoNor.Controls;

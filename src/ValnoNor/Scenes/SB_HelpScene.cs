@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DynamicText;
 using ValnoNor.Base;
 using ValnoNor.Controls;
 using ValnoNor.Games.Common;

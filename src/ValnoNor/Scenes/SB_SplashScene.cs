@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using ValnoNor.Base;
 using ValnoNor.Data;
 using ValnoNor.Scenes;
-using DynamicText;
 
 namespace ValnoNor.Scenes {
+	using Input = UnityEngine.Input;
 	/// <summary>
 	/// Intro slides advanced by tapping; after the last slide the Title scene opens with "first"
 	/// set.

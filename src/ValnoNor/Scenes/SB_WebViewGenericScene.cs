@@ -6,7 +6,6 @@ using ValnoNor.Utils;
 using ValnoNor.UI;
 using ValnoNor.History;
 using ValnoNor.Data;
-using ValnoNor.Text;
 using ValnoNor.Appstore;
 using ValnoNor.Controls;
 

@@ -118,7 +118,7 @@ namespace ValnoNor.Games.Colouring {
                 // gives p_1.png, p_2.png, p_3.png.
                 for (int j = 1; j <= packItem.numItems; j++) {
                     string imgName = packItem.image.Replace(".png", "_" + j + ".png");
-                    contentPackItems.Add(packItem.packID + "/" + imgName);
+                    contentPackItems.Add(new MelmeVioPackAsset { id = imgName.Replace(".png", string.Empty), assetName = packItem.packID + "/" + imgName });
                 }
                 LoadDrawingsSubMenu(contentPackItems);
             }

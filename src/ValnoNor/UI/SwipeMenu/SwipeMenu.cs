@@ -7,6 +7,7 @@ using ValnoNor.Cam;
 
 namespace ValnoNor.UI.SwipeMenu
 {
+	using Input = UnityEngine.Input;
 		/// <summary>
 		/// Paged grid menu: one page sits at _centre, earlier pages sit one screen width to the
 		/// left and later ones one to the right, and only the current page and its two neighbours

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using ValnoNor.App;
 using ValnoNor.Base;
 using ValnoNor.Colouring;
+using ValnoNor.Controls;
 using ValnoNor.Data;
 using ValnoNor.InAppPurchasing.Shop;
 using ValnoNor.Popups;

@@ -1,0 +1,92 @@
+// The builder helpers of the player's layouts. A layout is a class in namespace Example.Layouts (a file in
+// example/Layouts/) with a `public static void Register()`, which the player calls once at start; it registers
+// the builders of its scenes (by scene name) and prefabs (by Resources.Load path). A builder makes the objects
+// the scripts look up; they wake (Awake, OnEnable) after it returns. For example:
+//   Layout.Scene("Splash", () => {
+//       Layout.MainCamera();
+//       GameObject scene = Layout.Go("Splash", null, typeof(SplashScene));
+//       scene.Child("ui_next_btn", typeof(SpriteRenderer), typeof(SB_Button)).At(0, -200).Box(120, 60);
+//   });
+//   Layout.Prefab("Popups/PausePopup", () => Layout.Go("PausePopup", null, typeof(MelmeVioGamePausedPopup)));
+using System;
+using UnityEngine;
+
+namespace Example
+{
+	public static class Layout
+	{
+		public static void Scene(string name, Action build) { EngineHost.Scenes[name] = build; }
+
+		/// <summary>build returns the template tree Resources.Load(path) gives (Instantiate clones it).</summary>
+		public static void Prefab(string path, Func<GameObject> build) { EngineHost.Prefabs[path] = build; }
+
+		/// <summary>A blank sound of that length for Resources.Load(path): the game's sounds are not part of it.</summary>
+		public static void Sound(string path, float seconds = 1f)
+		{
+			EngineHost.Assets[path] = () => AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), (int)(seconds * 44100), 1, 44100, false);
+		}
+
+		/// <summary>A new object under parent (null: a scene root) with the given components, added in order.</summary>
+		public static GameObject Go(string name, Transform parent = null, params Type[] components)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null) go.transform.SetParent(parent, false);
+			foreach (Type t in components) go.AddComponent(t);
+			return go;
+		}
+
+		public static GameObject Child(this GameObject parent, string name, params Type[] components) { return Go(name, parent.transform, components); }
+
+		/// <summary>The camera Camera.main finds: tagged MainCamera, at z -10, its orthographic size half the screen's height.</summary>
+		public static GameObject MainCamera()
+		{
+			GameObject go = Go("Main Camera", null, typeof(Camera)).At(0f, 0f, -10f).Tagged("MainCamera");
+			go.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+			return go;
+		}
+
+		public static T Add<T>(this GameObject go, Action<T> init = null) where T : Component
+		{
+			T c = go.AddComponent<T>();
+			if (init != null) init(c);
+			return c;
+		}
+
+		public static GameObject At(this GameObject go, float x, float y, float z = 0f)
+		{
+			go.transform.localPosition = new Vector3(x, y, z);
+			return go;
+		}
+
+		public static GameObject Scaled(this GameObject go, float x, float y)
+		{
+			go.transform.localScale = new Vector3(x, y, 1f);
+			return go;
+		}
+
+		/// <summary>A BoxCollider2D of that size (local units), which mouse presses and OverlapPoint hit.</summary>
+		public static GameObject Box(this GameObject go, float width, float height)
+		{
+			go.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+			return go;
+		}
+
+		public static GameObject Tagged(this GameObject go, string tag)
+		{
+			go.tag = tag;
+			return go;
+		}
+
+		public static GameObject Layer(this GameObject go, int layer)
+		{
+			go.layer = layer;
+			return go;
+		}
+
+		public static GameObject Inactive(this GameObject go)
+		{
+			go.SetActive(false);
+			return go;
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System.Xml;
+using ValnoNor.User;
+
+namespace ValnoNor.Stickers
+{
+	/// <summary>
+	/// Lazily created singleton over config's stickers (config/stickers/sticker: id, name,
+	/// enabled) and the profile's collected ones.
+	/// </summary>
+	public class StickerManager
+	{
+		private static StickerManager _instance;
+		public static StickerManager instance
+		{
+			get
+			{
+				if (_instance == null)
+				{
+					_instance = new StickerManager();
+				}
+				return _instance;
+			}
+		}
+
+		/// <summary>
+		/// Null when config has no sticker of that id.
+		/// </summary>
+		public StickerDataVO GetSticker(int id)
+		{
+			XmlElement node = (XmlElement)SB_Globals.CONFIG_XML.GetNode("config/stickers/sticker", "id", id.ToString());
+			if (node == null)
+			{
+				return null;
+			}
+			StickerDataVO vo = new StickerDataVO();
+			vo.id = id;
+			vo.name = node.GetAttribute("name");
+			vo.enabled = bool.Parse(node.GetAttribute("enabled"));
+			return vo;
+		}
+
+		/// <summary>
+		/// Adds id to the profile's comma list of collected stickers, once, and saves the profile.
+		/// </summary>
+		public void CollectSticker(int id)
+		{
+			SB_ProfileVO profile = SB_UserProfileManager.instance.CurrentProfile;
+			if (System.Array.IndexOf(profile.collectedStickers.Split(','), id.ToString()) > -1)
+			{
+				return;
+			}
+			profile.collectedStickers += "," + id;
+			SB_UserProfileManager.instance.SaveProfileData(profile);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+// Stands in for UnityEngine.Resources: a path loads what the player's layouts build for it: a prefab template
+// (EngineHost.Prefabs) or another asset such as a blank sound (EngineHost.Assets), made once and kept until
+// UnloadUnusedAssets.
+using System;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		/// <summary>The asset if it is of that type (a prefab's component when a component type is asked for), else null.</summary>
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Object asset = EngineHost.Asset(path);
+			if (asset == null || systemTypeInstance.IsInstanceOfType(asset)) return asset;
+			GameObject go = asset as GameObject;
+			return go != null && typeof(Component).IsAssignableFrom(systemTypeInstance) ? go.GetComponent(systemTypeInstance) : null;
+		}
+
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		public static void UnloadUnusedAssets() { EngineHost.ForgetAssets(); }
+	}
+}

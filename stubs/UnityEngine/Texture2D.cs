@@ -1,0 +1,230 @@
+// Stands in for UnityEngine.Texture and Texture2D: a real pixel buffer (rows bottom-up, as in Unity) with
+// PNG/JPG decoding through StbImageSharp and encoding through StbImageWriteSharp.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+
+	public class Texture : Object
+	{
+		protected int _width, _height;
+		public virtual int width { get { return _width; } }
+		public virtual int height { get { return _height; } }
+		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
+		public FilterMode filterMode = FilterMode.Bilinear;
+	}
+
+	public class Texture2D : Texture
+	{
+		private Color32[] _pixels;
+		private TextureFormat _format;
+		private bool _mipmap;
+		private bool _readable = true;
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			Allocate(width, height, format, mipmap);
+		}
+
+		public TextureFormat format { get { return _format; } }
+		public bool isReadable { get { return _readable; } }
+		public int mipmapCount { get { return _mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(_width, _height)), 2)) : 1; } }
+
+		private void Allocate(int w, int h, TextureFormat format, bool mipmap)
+		{
+			if (w < 0 || h < 0) throw new ArgumentException("Texture2D: negative size " + w + "x" + h);
+			_width = w; _height = h; _format = format; _mipmap = mipmap;
+			_pixels = new Color32[w * h];
+		}
+
+		private bool HasAlpha { get { return _format != TextureFormat.RGB24 && _format != TextureFormat.RGB565; } }
+
+		private void CheckReadable()
+		{
+			if (!_readable) throw new InvalidOperationException("Texture '" + name + "' is not readable");
+		}
+
+		private Color32 Store(Color32 c)
+		{
+			if (!HasAlpha) c.a = 255;
+			return c;
+		}
+
+		private int Wrap(int v, int size)
+		{
+			if (wrapMode == TextureWrapMode.Clamp) return v < 0 ? 0 : (v >= size ? size - 1 : v);
+			v %= size;
+			return v < 0 ? v + size : v;
+		}
+
+		public Color GetPixel(int x, int y)
+		{
+			CheckReadable();
+			if (_width == 0 || _height == 0) return Color.clear;
+			return _pixels[Wrap(y, _height) * _width + Wrap(x, _width)];
+		}
+
+		/// <summary>Outside the texture nothing is written.</summary>
+		public void SetPixel(int x, int y, Color color)
+		{
+			CheckReadable();
+			if (x < 0 || y < 0 || x >= _width || y >= _height) return;
+			_pixels[y * _width + x] = Store(color);
+		}
+
+		public Color[] GetPixels() { return GetPixels(0, 0, _width, _height); }
+
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		{
+			CheckBlock(x, y, blockWidth, blockHeight);
+			Color[] result = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					result[j * blockWidth + i] = _pixels[(y + j) * _width + x + i];
+			return result;
+		}
+
+		public void SetPixels(Color[] colors) { SetPixels(0, 0, _width, _height, colors); }
+
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+		{
+			CheckBlock(x, y, blockWidth, blockHeight);
+			if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("SetPixels: array size mismatch");
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					_pixels[(y + j) * _width + x + i] = Store(colors[j * blockWidth + i]);
+		}
+
+		public Color32[] GetPixels32()
+		{
+			CheckReadable();
+			return (Color32[])_pixels.Clone();
+		}
+
+		public void SetPixels32(Color32[] colors)
+		{
+			CheckReadable();
+			if (colors == null || colors.Length < _pixels.Length) throw new ArgumentException("SetPixels32: array size mismatch");
+			for (int i = 0; i < _pixels.Length; i++) _pixels[i] = Store(colors[i]);
+		}
+
+		private void CheckBlock(int x, int y, int w, int h)
+		{
+			CheckReadable();
+			if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > _width || y + h > _height)
+				throw new ArgumentException("Texture2D: block (" + x + ", " + y + ", " + w + ", " + h + ") is outside the " + _width + "x" + _height + " texture");
+		}
+
+		/// <summary>Nothing is uploaded anywhere; makeNoLongerReadable drops CPU access, as in Unity.</summary>
+		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
+		{
+			CheckReadable();
+			if (makeNoLongerReadable) _readable = false;
+		}
+
+		/// <summary>Like Unity, the contents are undefined (here: cleared) after a resize.</summary>
+		public bool Resize(int width, int height) { return Resize(width, height, _format, _mipmap); }
+
+		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+		{
+			CheckReadable();
+			Allocate(width, height, format, hasMipMap);
+			return true;
+		}
+
+		/// <summary>Decodes PNG/JPG bytes; the texture takes the image's size (PNG: ARGB32, JPG: RGB24).</summary>
+		public bool LoadImage(byte[] data, bool markNonReadable = false)
+		{
+			if (data == null || data.Length == 0) return false;
+			StbImageSharp.ImageResult img;
+			try
+			{
+				img = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+			bool png = data.Length > 3 && data[0] == 0x89 && data[1] == (byte)'P';
+			Allocate(img.Width, img.Height, png ? TextureFormat.ARGB32 : TextureFormat.RGB24, _mipmap);
+			byte[] d = img.Data;
+			for (int y = 0; y < _height; y++)
+			{
+				int src = (_height - 1 - y) * _width * 4;
+				for (int x = 0; x < _width; x++, src += 4)
+					_pixels[y * _width + x] = Store(new Color32(d[src], d[src + 1], d[src + 2], d[src + 3]));
+			}
+			_readable = !markNonReadable;
+			return true;
+		}
+
+		public byte[] EncodeToPNG()
+		{
+			int comps = HasAlpha ? 4 : 3;
+			using (MemoryStream ms = new MemoryStream())
+			{
+				new StbImageWriteSharp.ImageWriter().WritePng(TopDownBytes(comps), _width, _height,
+					comps == 4 ? StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha : StbImageWriteSharp.ColorComponents.RedGreenBlue, ms);
+				return ms.ToArray();
+			}
+		}
+
+		public byte[] EncodeToJPG(int quality = 75)
+		{
+			using (MemoryStream ms = new MemoryStream())
+			{
+				new StbImageWriteSharp.ImageWriter().WriteJpg(TopDownBytes(3), _width, _height,
+					StbImageWriteSharp.ColorComponents.RedGreenBlue, ms, Mathf.Clamp(quality, 1, 100));
+				return ms.ToArray();
+			}
+		}
+
+		private byte[] TopDownBytes(int comps)
+		{
+			CheckReadable();
+			byte[] d = new byte[_width * _height * comps];
+			int o = 0;
+			for (int y = _height - 1; y >= 0; y--)
+				for (int x = 0; x < _width; x++)
+				{
+					Color32 c = _pixels[y * _width + x];
+					d[o++] = c.r; d[o++] = c.g; d[o++] = c.b;
+					if (comps == 4) d[o++] = c.a;
+				}
+			return d;
+		}
+
+		/// <summary>
+		/// Copies source (pixels, y up) of the active render target, or of the screen when none is active, to
+		/// (destX, destY). No renderer draws into either, so what is read is blank: transparent from a render
+		/// texture, opaque black from the screen. Parts outside the target or this texture are skipped with an error.
+		/// </summary>
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		{
+			CheckReadable();
+			RenderTexture target = RenderTexture.active;
+			int tw = target != null ? target.width : Screen.width, th = target != null ? target.height : Screen.height;
+			Color32 blank = target != null ? new Color32(0, 0, 0, 0) : new Color32(0, 0, 0, 255);
+			int sx = (int)source.x, sy = (int)source.y, w = (int)source.width, h = (int)source.height;
+			bool clipped = false;
+			for (int j = 0; j < h; j++)
+				for (int i = 0; i < w; i++)
+				{
+					int dx = destX + i, dy = destY + j;
+					if (sx + i < 0 || sy + j < 0 || sx + i >= tw || sy + j >= th || dx < 0 || dy < 0 || dx >= _width || dy >= _height)
+					{
+						clipped = true;
+						continue;
+					}
+					_pixels[dy * _width + dx] = Store(blank);
+				}
+			if (clipped) Debug.LogError("Trying to read pixel out of bounds");
+		}
+	}
+}
