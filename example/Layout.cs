@@ -20,12 +20,6 @@ namespace Example
 		/// <summary>build returns the template tree Resources.Load(path) gives (Instantiate clones it).</summary>
 		public static void Prefab(string path, Func<GameObject> build) { EngineHost.Prefabs[path] = build; }
 
-		/// <summary>A blank sound of that length for Resources.Load(path): the game's sounds are not part of it.</summary>
-		public static void Sound(string path, float seconds = 1f)
-		{
-			EngineHost.Assets[path] = () => AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), (int)(seconds * 44100), 1, 44100, false);
-		}
-
 		/// <summary>A new object under parent (null: a scene root) with the given components, added in order.</summary>
 		public static GameObject Go(string name, Transform parent = null, params Type[] components)
 		{
@@ -37,12 +31,27 @@ namespace Example
 
 		public static GameObject Child(this GameObject parent, string name, params Type[] components) { return Go(name, parent.transform, components); }
 
-		/// <summary>The camera Camera.main finds: tagged MainCamera, at z -10, its orthographic size half the screen's height.</summary>
+		/// <summary>
+		/// The scenes' camera, which Camera.main finds: tagged MainCamera, at z -10, its orthographic size half the
+		/// screen's height, with a tk2dCamera, a BlurEffect and the SB_GameCamera that zooms and blurs them.
+		/// </summary>
 		public static GameObject MainCamera()
 		{
-			GameObject go = Go("Main Camera", null, typeof(Camera)).At(0f, 0f, -10f).Tagged("MainCamera");
+			GameObject go = Go("Main Camera", null, typeof(Camera), typeof(tk2dCamera), typeof(BlurEffect), typeof(ValnoNor.Cam.SB_GameCamera)).At(0f, 0f, -10f).Tagged("MainCamera");
 			go.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
 			return go;
+		}
+
+		/// <summary>An SB_Button (with the SpriteRenderer it draws on) and a collider of that size, at x, y.</summary>
+		public static GameObject Button(this GameObject parent, string name, float x = 0f, float y = 0f, float width = 80f, float height = 80f)
+		{
+			return parent.Child(name, typeof(SpriteRenderer), typeof(ValnoNor.Controls.SB_Button)).At(x, y).Box(width, height);
+		}
+
+		/// <summary>A child with a UnityEngine.UI.Text, for labels the scripts fill.</summary>
+		public static GameObject Label(this GameObject parent, string name)
+		{
+			return parent.Child(name, typeof(UnityEngine.UI.Text));
 		}
 
 		public static T Add<T>(this GameObject go, Action<T> init = null) where T : Component

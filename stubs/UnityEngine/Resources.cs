@@ -13,6 +13,8 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object asset = EngineHost.Asset(path);
+			// The game's sounds are not part of it: a sound nobody registered is a blank one.
+			if (asset == null && systemTypeInstance == typeof(AudioClip)) return AudioClip.Create(path.Substring(path.LastIndexOf('/') + 1), 4410, 1, 44100, false);
 			if (asset == null || systemTypeInstance.IsInstanceOfType(asset)) return asset;
 			GameObject go = asset as GameObject;
 			return go != null && typeof(Component).IsAssignableFrom(systemTypeInstance) ? go.GetComponent(systemTypeInstance) : null;

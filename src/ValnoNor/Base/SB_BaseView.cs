@@ -8,8 +8,8 @@ namespace ValnoNor.Base {
 	/// <summary>
 	/// Base of scenes, popups and panels: passes the presses and releases of the view's SB_Buttons
 	/// to OnBtnHandler, plays the intro and outro through the Animator and reports each state.
-	/// Start runs once; Init and then the intro follow on the first Update, and UpdateReady runs
-	/// each frame once the intro is complete.
+	/// Start runs once; Init and then the intro follow on the first Update (inside another view, once
+	/// that view is ready), and UpdateReady runs each frame once the intro is complete.
 	/// </summary>
 	public class SB_BaseView : SB_Base {
 		public delegate void ButtonDelegate(SB_BaseView view, SB_Button btn, string eventType);
@@ -60,12 +60,29 @@ namespace ValnoNor.Base {
 
 		protected virtual void Update() {
 			if(!_initDone) {
+				if(!HolderReady()) {
+					return;
+				}
 				_initDone = true;
 				Init();
 				PlayIntro();
 			} else if(_ready && _state != STATE_PAUSED) {
 				UpdateReady();
 			}
+		}
+
+		/// <summary>
+		/// A view inside another (a padlock in DifficultySelect) waits for its holder's intro, so the
+		/// holder has subscribed to it before it reports its own states.
+		/// </summary>
+		private bool HolderReady() {
+			for(Transform t = transform.parent; t != null; t = t.parent) {
+				SB_BaseView holder = t.GetComponent<SB_BaseView>();
+				if(holder != null) {
+					return holder._ready;
+				}
+			}
+			return true;
 		}
 
 		protected virtual void Init() {

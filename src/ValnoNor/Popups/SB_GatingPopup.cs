@@ -35,13 +35,9 @@ namespace ValnoNor.Popups {
 
 		/// <summary>
 		/// Subclasses set the holders before calling this; unset holders default to "panel".
-		/// The fields are found and the first sum made before base.Start, as Init uses them.
+		/// The fields are found and the first sum made here, before Init runs.
 		/// </summary>
 		protected override void Start() {
-			if( _startupDone ) {
-				return;
-			}
-
 			if( _sumTransformHolder == null ) {
 				_sumTransformHolder = transform.Find( "panel" );
 			}

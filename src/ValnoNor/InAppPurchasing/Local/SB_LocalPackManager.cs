@@ -28,6 +28,15 @@ namespace ValnoNor.InAppPurchasing.Local
 		private List<string> _packIDs = new List<string>();
 		private Dictionary<string, XmlDocument> _packXMLs = new Dictionary<string, XmlDocument>();
 
+		/// <summary>
+		/// The packs already installed are read at once, so they are listed even before the start's
+		/// pack check has asked for a load.
+		/// </summary>
+		private SB_LocalPackManager()
+		{
+			LoadAllPackXMLs(null);
+		}
+
 		private string PackXMLFolder
 		{
 			get {
