@@ -140,16 +140,25 @@ namespace ValnoNor.Colouring
 		}
 
 		/// <summary>
+		/// Whether a fill at the point would colour anything: not on a line, outside the picture or before loading.
+		/// </summary>
+		public bool CanColour(Vector2 point)
+		{
+			int i = _fillPixels == null ? -1 : PixelIndex(point, false);
+			return i >= 0 && !_isLine[i];
+		}
+
+		/// <summary>
 		/// Fills the whole area under the point, up to the lines and the picture's edges (a
 		/// scanline fill). A point on a line, outside the picture or before loading changes nothing.
 		/// </summary>
 		public void Colour(Color colour, Vector2 point)
 		{
-			int start = _fillPixels == null ? -1 : PixelIndex(point, false);
-			if (start < 0 || _isLine[start])
+			if (!CanColour(point))
 			{
 				return;
 			}
+			int start = PixelIndex(point, false);
 			Color32 c = ToColour32(colour);
 			Array.Clear(_filled, 0, _filled.Length);
 			Stack<int> seeds = new Stack<int>();
@@ -190,13 +199,12 @@ namespace ValnoNor.Colouring
 		}
 
 		/// <summary>
-		/// The fill's colour at the point (the nearest edge pixel outside the picture); on a line,
-		/// the line as drawn over the fill.
+		/// The picture's colour at the point as seen (the nearest edge pixel outside the picture).
 		/// </summary>
 		public Color GetColourAt(Vector2 point)
 		{
 			int i = PixelIndex(point, true);
-			return _isLine[i] ? Over(_linePixels[i], _fillPixels[i]) : _fillPixels[i];
+			return _isLine[i] ? Ink(_linePixels[i], _fillPixels[i]) : _fillPixels[i];
 		}
 
 		public void ResetDrawing()
@@ -229,7 +237,7 @@ namespace ValnoNor.Colouring
 		}
 
 		/// <summary>
-		/// The picture as seen: the line art over the fill. Made on demand and kept until the fill
+		/// The picture as seen: the line art inked on the fill. Made on demand and kept until the fill
 		/// changes or ClearUnusedObjects is called.
 		/// </summary>
 		public Texture2D GetSharingTexture
@@ -241,7 +249,7 @@ namespace ValnoNor.Colouring
 					Color32[] pixels = new Color32[_fillPixels.Length];
 					for (int i = 0; i < pixels.Length; i++)
 					{
-						pixels[i] = Over(_linePixels[i], _fillPixels[i]);
+						pixels[i] = Ink(_linePixels[i], _fillPixels[i]);
 					}
 					_sharingTexture = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
 					_sharingTexture.SetPixels32(pixels);
@@ -279,11 +287,18 @@ namespace ValnoNor.Colouring
 				(byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255));
 		}
 
-		private static Color32 Over(Color32 top, Color32 under)
+		/// <summary>
+		/// The line art multiplies the fill as far as it is opaque, so its white or clear background shows the fill
+		/// (line art may come with either) and its lines stay dark.
+		/// </summary>
+		private static Color32 Ink(Color32 lines, Color32 fill)
 		{
-			int a = top.a, rest = 255 - top.a;
-			return new Color32((byte)((top.r * a + under.r * rest) / 255), (byte)((top.g * a + under.g * rest) / 255),
-				(byte)((top.b * a + under.b * rest) / 255), (byte)(a + under.a * rest / 255));
+			return new Color32(Ink(lines.r, lines.a, fill.r), Ink(lines.g, lines.a, fill.g), Ink(lines.b, lines.a, fill.b), fill.a);
+		}
+
+		private static byte Ink(int line, int alpha, int fill)
+		{
+			return (byte)(fill * (255 * 255 - alpha * (255 - line)) / (255 * 255));
 		}
 	}
 }

@@ -422,6 +422,7 @@ namespace ValnoNor.Colouring
 
       // colour pixel
       Vector2 point = new Vector2(mpos.x, mpos.y);
+      if (!_colourArea.CanColour(point)) return; // a tap on a line colours nothing, so there is nothing to undo
 
       // The colour under the point is stored before filling, so Undo can restore it.
       _colourHistory.Add(new ColourHistoryItem(string.Empty) {Point = point, CurrentColour = _currentColor, PreviousColour = _colourArea.GetColourAt(point)});

@@ -713,9 +713,8 @@ namespace ValnoNor.Colouring
 				SaveImageToGallery();
 			}
 
-			// This runs after every branch. SaveImageToGallery turns the controls back off at
-			// once.
-			Enable(true);
+			// The controls stay off during a gallery save, until ScreenshotSaved leaves the scene.
+			Enable(_gState != STATE_SAVE_IMAGE);
 		}
 		
 		public void StartSaveImage()

@@ -96,17 +96,17 @@ namespace ValnoNor.Scenes
 				
 				_lastTested = inputText;
 				
+				if (inputText == "RESET") {
+					SB_UserProfileManager.instance.ResetPacks ();
+					ShowStatusMessage ("Packs reset");
+					return;
+				}
 				for (int i = 0; i < SB_Globals.PACK_CODES.GetLength (0); i++) {
 					string packId = SB_Globals.PACK_CODES [i, 0];
 					string packCode = SB_Globals.PACK_CODES [i, 1].ToUpper();
 					
 					bool packAlreadyUnlocked = SB_UserProfileManager.instance.PackIsUnlocked (int.Parse(packId));
 					
-					if (inputText == "RESET") {
-						SB_UserProfileManager.instance.ResetPacks ();
-						ShowStatusMessage ("Packs reset");
-						return;
-					}
 					if (inputText == packCode) {
 						
 						if (packAlreadyUnlocked) {

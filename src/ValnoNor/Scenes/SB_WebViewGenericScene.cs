@@ -166,7 +166,7 @@ namespace ValnoNor.Scenes {
 		private void WebViewClosed() {
 			// Passing true to GetPreviousItem goes back one step in the scene history.
 			string sceneName = SB_SceneHistory.instance.GetPreviousItem( true );
-			LoadScene( sceneName );
+			LoadScene( sceneName, null, true );
 		}
 		
 		/// <summary>
@@ -207,11 +207,12 @@ namespace ValnoNor.Scenes {
 		/// Handlers are detached before the view is destroyed so no callback reaches this destroyed
 		/// scene.
 		/// </summary>
-		void OnDestroy() {
+		protected override void OnDestroy() {
 			RemoveWebViewDelegates();
 			
 			UnityEngine.Object.Destroy( _webView );
 			_webView = null;
+			base.OnDestroy();
 		}
 	}
 }

@@ -23,17 +23,18 @@ namespace ValnoNor.Stickers
 		}
 
 		/// <summary>
-		/// Null when config has no sticker of that id.
+		/// An id config has no sticker of (such as the 0 of a game with no stickers) gives a vo that is
+		/// not enabled, as callers read it unchecked.
 		/// </summary>
 		public StickerDataVO GetSticker(int id)
 		{
 			XmlElement node = (XmlElement)SB_Globals.CONFIG_XML.GetNode("config/stickers/sticker", "id", id.ToString());
-			if (node == null)
-			{
-				return null;
-			}
 			StickerDataVO vo = new StickerDataVO();
 			vo.id = id;
+			if (node == null)
+			{
+				return vo;
+			}
 			vo.name = node.GetAttribute("name");
 			vo.enabled = bool.Parse(node.GetAttribute("enabled"));
 			return vo;

@@ -79,9 +79,9 @@ namespace ValnoNor.Games.Colouring {
                 if (!unlockedPackIDs.Contains(pack.packID)) { // don't add any that are already there, from package manager
 
                     packID = pack.packID;
-                    // Shop paths stay relative; ColouringMenuItem.LoadImage turns a missing local
-                    // file into a shop server URL.
-                    imgPath = packID + "/" + packID + ".png";
+                    // Shop paths stay relative until downloaded; ColouringMenuItem.LoadImage turns a
+                    // missing local file into a shop server URL.
+                    imgPath = GetMenuItemImagePath(packID + "/" + packID + ".png");
 
                     ColouringMenuItemProperties props = new ColouringMenuItemProperties();
                     props.id = packID;

@@ -85,20 +85,11 @@ namespace ValnoNor.Games.Colouring.Menus
 			return newMenuItem;
 		}
 		
-		//returns the path to the chosen inspiration image - based on the current tk2d platform
+		//returns the local path of the menu item's image, or the relative path (ColouringMenuItem.LoadImage makes it a shop server url)
 		protected string GetMenuItemImagePath(string imgPath)
 		{
 			//local device path
 			string localPath = SB_ShopUtils.GetLocalShopDirectoryPath() + "/" + imgPath;
-			//server path
-			string serverPath = string.Empty;
-			
-			if(Application.internetReachability != NetworkReachability.NotReachable)
-			{
-				// The path segments are the shop asset root, the locale, the shop image path, the
-				// current 2D Toolkit platform, and the image.
-				serverPath =  SB_Globals.SHOP_ASSETS_PATH + SB_Globals.LOCALE_STRING + "/" + SB_IAPManager.instance.ShopConfig.ShopImagePath + "/" + tk2dSystem.CurrentPlatform + "/" + imgPath;
-			}
 			
 			//return the local path if the file exists
 			if(System.IO.File.Exists(localPath))
@@ -106,7 +97,7 @@ namespace ValnoNor.Games.Colouring.Menus
 				return localPath;
 			}
 			
-			return serverPath;
+			return imgPath;
 		}
 		protected virtual void DoMenuScroll()
 		{
