@@ -256,9 +256,11 @@ namespace Tests
 			Run("press SB_UIControls/ui_back_btn");
 			Assert.NotNull(Find(Home));
 
+			// Online, the page is read from the link: one on this machine, where nothing answers.
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			ValnoNor.SB_Globals.CONFIG_XML.GetNode("config/links/link", "id", "parents_more_games").InnerText = "http://127.0.0.1:9/more-games?app=colouring";
 			Run("load ParentsArea", "frames 2", "press " + Home + "more_games_btn", "frames 10");
-			Assert.Equal("https://www.example.com/apps/more-games?app=colouring&pl=1&loc=1", PageUrl());
+			Assert.Equal("http://127.0.0.1:9/more-games?app=colouring&pl=1&loc=1", PageUrl());
 			Assert.False(Logged("Exception"));
 		}
 

@@ -24,6 +24,8 @@ namespace Tests
 			foreach (Type t in typeof(ValnoNor.Base.SB_Base).Assembly.GetTypes())
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					if (f.FieldType == t && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+			ValnoNor.SB_Globals.CONFIG_XML = new ValnoNor.Data.SB_XML_Parser();
+			ValnoNor.Base.SB_BaseScene.SCENE_CONFIG_OBJECT = null;
 			Data = Player.Reset();
 		}
 
