@@ -24,7 +24,6 @@ namespace ValnoNor
 
 		private static string[] _gameOrder;
 		private static string[,] _packCodes;
-		private static string _shopAssetsPath;
 
 		/// <summary>
 		/// Scene names of the games in play order, from config/games/game's "scene".
@@ -44,7 +43,6 @@ namespace ValnoNor
 				}
 				return _gameOrder;
 			}
-			set { _gameOrder = value; }
 		}
 
 		/// <summary>
@@ -71,17 +69,12 @@ namespace ValnoNor
 
 		/// <summary>
 		/// Base url of the shop server's files, ending with "/": the folder (or url) in
-		/// PLAYER_SHOP_PATH when set, else the stand-in folder stubs/shop beside src/; a value set
-		/// here wins over both.
+		/// PLAYER_SHOP_PATH when set, else the stand-in folder stubs/shop beside src/.
 		/// </summary>
 		public static string SHOP_ASSETS_PATH
 		{
 			get
 			{
-				if (_shopAssetsPath != null)
-				{
-					return _shopAssetsPath;
-				}
 				string path = Environment.GetEnvironmentVariable(SHOP_PATH_VARIABLE);
 				if (string.IsNullOrEmpty(path))
 				{
@@ -93,7 +86,6 @@ namespace ValnoNor
 				}
 				return path.EndsWith("/") ? path : path + "/";
 			}
-			set { _shopAssetsPath = value; }
 		}
 	}
 }

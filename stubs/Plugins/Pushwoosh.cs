@@ -1,5 +1,5 @@
 // Stands in for the Pushwoosh push-notification plug-in: no notifications arrive; the app icon's badge
-// number is kept and logged.
+// number is logged.
 using UnityEngine;
 
 public class Pushwoosh
@@ -16,11 +16,8 @@ public class Pushwoosh
 		}
 	}
 
-	public int BadgeNumber { get; private set; }
-
 	public void SetBadgeNumber(int number)
 	{
-		BadgeNumber = number;
 		Debug.Log("Pushwoosh: badge number " + number);
 	}
 }

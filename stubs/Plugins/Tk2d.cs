@@ -106,11 +106,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		get { return spriteId >= 0 && spriteId < Collection.spriteDefinitions.Count ? Collection.spriteDefinitions[spriteId] : null; }
 	}
 
-	public void SetSprite(int newSpriteId)
-	{
-		spriteId = newSpriteId;
-	}
-
 	public bool SetSprite(string spriteName)
 	{
 		spriteId = Collection.GetSpriteIdByName(spriteName);
@@ -142,20 +137,10 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public tk2dSpriteAnimationClip CurrentClip { get; private set; }
 	public bool Playing { get; private set; }
 
-	public bool IsPlaying(string name)
-	{
-		return Playing && CurrentClip.name == name;
-	}
-
 	public void Play(string name)
 	{
 		CurrentClip = new tk2dSpriteAnimationClip { name = name };
 		Playing = true;
-	}
-
-	public void Stop()
-	{
-		Playing = false;
 	}
 
 	void Update()

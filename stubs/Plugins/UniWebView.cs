@@ -23,8 +23,6 @@ public class UniWebView : MonoBehaviour
 	public event WebViewShouldCloseDelegate OnWebViewShouldClose;
 
 	public bool Shown { get; private set; }
-	/// <summary>The text of the last page loaded, null after a failed load.</summary>
-	public string PageText { get; private set; }
 
 	/// <summary>Reads the page at url; OnLoadComplete is raised when it has been read (never within this call).</summary>
 	public void Load()
@@ -54,7 +52,6 @@ public class UniWebView : MonoBehaviour
 				_cache[address] = text;
 		}
 		bool ok = text != null;
-		PageText = text;
 		Debug.Log(ok ? "UniWebView: loaded " + pageUrl + " (" + text.Length + " chars)" : "UniWebView: failed to load " + pageUrl + ": " + error);
 		if (OnLoadComplete != null)
 			OnLoadComplete(this, ok, ok ? null : error);

@@ -45,9 +45,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string stateName;
-		public float length { get; internal set; }
-		/// <summary>Elapsed time over length: 1 and above once the state has reached its end.</summary>
-		public float normalizedTime { get; internal set; }
 		public bool IsName(string name) { return stateName != null && stateName == name; }
 	}
 
@@ -91,9 +88,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			RuntimeAnimatorController.StateEntry entry = _controller != null ? _controller.GetState(_state) : null;
-			float length = entry != null ? entry.length : 0f;
-			return new AnimatorStateInfo { stateName = _state, length = length, normalizedTime = length > 0f ? _time / length : (entry != null ? 1f : 0f) };
+			return new AnimatorStateInfo { stateName = _state };
 		}
 
 		/// <summary>Advances the state by Time.deltaTime * speed; at its end sends its message, then moves on to its next state.</summary>

@@ -3,30 +3,26 @@
 // centre, moved by the camera's position.
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
 
 	public class RenderTexture : Texture
 	{
 		/// <summary>Where ReadPixels reads from (null: the screen).</summary>
 		public static RenderTexture active;
-		public int depth;
 		public RenderTextureFormat format = RenderTextureFormat.Default;
 
 		public RenderTexture(int width, int height, int depth)
 		{
 			_width = width;
 			_height = height;
-			this.depth = depth;
 		}
 	}
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float depth;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture;
@@ -50,12 +46,6 @@ namespace UnityEngine
 		{
 			Vector3 c = transform.position;
 			return new Vector3(p.x - Screen.width / 2f + c.x, p.y - Screen.height / 2f + c.y, p.z + c.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 c = transform.position;
-			return new Vector3(w.x - c.x + Screen.width / 2f, w.y - c.y + Screen.height / 2f, w.z - c.z);
 		}
 
 		/// <summary>From the screen point on the camera's plane, straight into the scene.</summary>

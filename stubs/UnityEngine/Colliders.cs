@@ -5,7 +5,6 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		public Vector2 offset;
-		public bool isTrigger;
 
 		public abstract Bounds bounds { get; }
 

@@ -9,22 +9,13 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Plus = 43, Minus = 45,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, Equals = 61,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-		KeypadPeriod, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
-		UpArrow, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+		Escape = 27, Plus = 43, Minus = 45, Equals = 61, KeypadMinus = 269, KeypadPlus = 270
 	}
 
 	public static class Input
@@ -39,7 +30,6 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && _held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _held && !_wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !_held && _wasHeld; }
-		public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return _keys.Contains(key) && !_lastKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !_keys.Contains(key) && _lastKeys.Contains(key); }
 		public static int touchCount { get { return _touches.Length; } }
@@ -66,7 +56,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The frame's state: presses and releases against the last frame; finger i is fingerId i (Began, Moved or
+		/// The frame's state: presses and releases against the last frame; finger i is touch i (Began, Moved or
 		/// Stationary), and a lifted finger stays one frame as Ended.
 		/// </summary>
 		internal static void Apply()
@@ -83,14 +73,13 @@ namespace UnityEngine
 				bool had = i < _touches.Length && _touches[i].phase != TouchPhase.Ended;
 				Vector2 delta = had ? new Vector2(p.x - _touches[i].position.x, p.y - _touches[i].position.y) : new Vector2(0f, 0f);
 				TouchPhase phase = !had ? TouchPhase.Began : delta.x != 0f || delta.y != 0f ? TouchPhase.Moved : TouchPhase.Stationary;
-				now.Add(new Touch { fingerId = i, position = p, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase });
+				now.Add(new Touch { position = p, phase = phase });
 			}
 			for (int i = _nextTouches.Length; i < _touches.Length; i++)
 				if (_touches[i].phase != TouchPhase.Ended)
 				{
 					Touch t = _touches[i];
 					t.phase = TouchPhase.Ended;
-					t.deltaPosition = new Vector2(0f, 0f);
 					now.Add(t);
 				}
 			_touches = now.ToArray();

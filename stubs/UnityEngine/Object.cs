@@ -45,8 +45,6 @@ namespace UnityEngine
 		/// <summary>Destroyed at the end of the frame (or t seconds later), as in Unity.</summary>
 		public static void Destroy(Object obj, float t = 0f) { EngineHost.QueueDestroy(obj, t); }
 
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-
 		/// <summary>Marks the object's whole root tree to outlive scene loads.</summary>
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -73,9 +71,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null, false); }
 		public static Object Instantiate(Object original) { return Clone(original, null, null, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Clone(original, null, null, parent, false); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation, null, true); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone(original, position, rotation, parent, true); }
 
 		private static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool placed)
 		{

@@ -35,23 +35,11 @@ namespace UnityEngine
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { int v; return Data.Ints.TryGetValue(key, out v) ? v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { float v; return Data.Floats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return Data.Strings.TryGetValue(key, out v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key); }
 
 		public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Remove(key); Data.Floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value; Save(); }
-		public static void DeleteKey(string key) { Remove(key); Save(); }
-
-		public static void DeleteAll()
-		{
-			Store data = Data;
-			data.Ints.Clear();
-			data.Floats.Clear();
-			data.Strings.Clear();
-			Save();
-		}
 
 		public static void Save()
 		{

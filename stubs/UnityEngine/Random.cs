@@ -1,16 +1,9 @@
-// Stands in for UnityEngine.Random: Range (int: max exclusive; float: both ends inclusive), value and seed.
+// Stands in for UnityEngine.Random: Range (int: max exclusive; float: both ends inclusive) and value.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		private static System.Random _random = new System.Random();
-		private static int _seed;
-
-		public static int seed
-		{
-			get { return _seed; }
-			set { _seed = value; _random = new System.Random(value); }
-		}
+		private static readonly System.Random _random = new System.Random();
 
 		/// <summary>0 to 1, both included.</summary>
 		public static float value { get { return _random.Next(16777217) / 16777216f; } }

@@ -23,8 +23,6 @@ namespace UnityEngine
 		private Material _material;
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public string sortingLayerName = "Default";
-		public int sortingLayerID;
 		public int sortingOrder;
 
 		/// <summary>
@@ -45,9 +43,6 @@ namespace UnityEngine
 			}
 			set { _material = value; sharedMaterial = value; }
 		}
-
-		/// <summary>Nothing is culled by a camera: a renderer is visible while enabled on an active object.</summary>
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}

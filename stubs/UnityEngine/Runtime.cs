@@ -14,8 +14,6 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		/// <summary>The builder of each Resources.Load path: a template tree, not in the scene and never awakened.</summary>
 		public static readonly Dictionary<string, Func<GameObject>> Prefabs = new Dictionary<string, Func<GameObject>>();
-		/// <summary>The builder of each other Resources.Load path (sounds, textures...): the asset it stands for.</summary>
-		public static readonly Dictionary<string, Func<Object>> Assets = new Dictionary<string, Func<Object>>();
 		/// <summary>True while a builder runs: nothing is awakened until it returns.</summary>
 		public static bool Building;
 		/// <summary>Every line printed (Debug and the player) since the last Reset.</summary>
@@ -188,23 +186,18 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children) Collect(child.gameObject, into, includeInactive);
 		}
 
-		/// <summary>The prefab template or asset for a Resources path, built on first use and kept.</summary>
+		/// <summary>The prefab template for a Resources path, built on first use and kept.</summary>
 		internal static Object Asset(string path)
 		{
 			Object asset;
 			Func<GameObject> prefab;
-			Func<Object> build;
 			if (_assets.TryGetValue(path, out asset) && asset) return asset;
-			if (Prefabs.TryGetValue(path, out prefab))
-			{
-				bool was = Building;
-				Building = true;
-				_templateDepth++;
-				try { asset = prefab(); }
-				finally { _templateDepth--; Building = was; }
-			}
-			else if (Assets.TryGetValue(path, out build)) asset = build();
-			else return null;
+			if (!Prefabs.TryGetValue(path, out prefab)) return null;
+			bool was = Building;
+			Building = true;
+			_templateDepth++;
+			try { asset = prefab(); }
+			finally { _templateDepth--; Building = was; }
 			_assets[path] = asset;
 			return asset;
 		}

@@ -5,9 +5,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, BGRA32 = 14 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 
 	public class Texture : Object
 	{
@@ -15,35 +14,31 @@ namespace UnityEngine
 		public virtual int width { get { return _width; } }
 		public virtual int height { get { return _height; } }
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public FilterMode filterMode = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
 	{
 		private Color32[] _pixels;
 		private TextureFormat _format;
-		private bool _mipmap;
 		private bool _readable = true;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			Allocate(width, height, format, mipmap);
+			Allocate(width, height, format);
 		}
 
 		public TextureFormat format { get { return _format; } }
-		public bool isReadable { get { return _readable; } }
-		public int mipmapCount { get { return _mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(_width, _height)), 2)) : 1; } }
 
-		private void Allocate(int w, int h, TextureFormat format, bool mipmap)
+		private void Allocate(int w, int h, TextureFormat format)
 		{
 			if (w < 0 || h < 0) throw new ArgumentException("Texture2D: negative size " + w + "x" + h);
-			_width = w; _height = h; _format = format; _mipmap = mipmap;
+			_width = w; _height = h; _format = format;
 			_pixels = new Color32[w * h];
 		}
 
-		private bool HasAlpha { get { return _format != TextureFormat.RGB24 && _format != TextureFormat.RGB565; } }
+		private bool HasAlpha { get { return _format != TextureFormat.RGB24; } }
 
 		private void CheckReadable()
 		{
@@ -78,27 +73,17 @@ namespace UnityEngine
 			_pixels[y * _width + x] = Store(color);
 		}
 
-		public Color[] GetPixels() { return GetPixels(0, 0, _width, _height); }
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+		public Color[] GetPixels()
 		{
-			CheckBlock(x, y, blockWidth, blockHeight);
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					result[j * blockWidth + i] = _pixels[(y + j) * _width + x + i];
-			return result;
+			CheckReadable();
+			return Array.ConvertAll(_pixels, c => (Color)c);
 		}
 
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, _width, _height, colors); }
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+		public void SetPixels(Color[] colors)
 		{
-			CheckBlock(x, y, blockWidth, blockHeight);
-			if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("SetPixels: array size mismatch");
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++)
-					_pixels[(y + j) * _width + x + i] = Store(colors[j * blockWidth + i]);
+			CheckReadable();
+			if (colors == null || colors.Length < _pixels.Length) throw new ArgumentException("SetPixels: array size mismatch");
+			for (int i = 0; i < _pixels.Length; i++) _pixels[i] = Store(colors[i]);
 		}
 
 		public Color32[] GetPixels32()
@@ -114,13 +99,6 @@ namespace UnityEngine
 			for (int i = 0; i < _pixels.Length; i++) _pixels[i] = Store(colors[i]);
 		}
 
-		private void CheckBlock(int x, int y, int w, int h)
-		{
-			CheckReadable();
-			if (x < 0 || y < 0 || w < 0 || h < 0 || x + w > _width || y + h > _height)
-				throw new ArgumentException("Texture2D: block (" + x + ", " + y + ", " + w + ", " + h + ") is outside the " + _width + "x" + _height + " texture");
-		}
-
 		/// <summary>Nothing is uploaded anywhere; makeNoLongerReadable drops CPU access, as in Unity.</summary>
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
 		{
@@ -129,12 +107,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>Like Unity, the contents are undefined (here: cleared) after a resize.</summary>
-		public bool Resize(int width, int height) { return Resize(width, height, _format, _mipmap); }
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
+		public bool Resize(int width, int height)
 		{
 			CheckReadable();
-			Allocate(width, height, format, hasMipMap);
+			Allocate(width, height, _format);
 			return true;
 		}
 
@@ -152,7 +128,7 @@ namespace UnityEngine
 				return false;
 			}
 			bool png = data.Length > 3 && data[0] == 0x89 && data[1] == (byte)'P';
-			Allocate(img.Width, img.Height, png ? TextureFormat.ARGB32 : TextureFormat.RGB24, _mipmap);
+			Allocate(img.Width, img.Height, png ? TextureFormat.ARGB32 : TextureFormat.RGB24);
 			byte[] d = img.Data;
 			for (int y = 0; y < _height; y++)
 			{
@@ -175,12 +151,12 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] EncodeToJPG(int quality = 75)
+		public byte[] EncodeToJPG()
 		{
 			using (MemoryStream ms = new MemoryStream())
 			{
 				new StbImageWriteSharp.ImageWriter().WriteJpg(TopDownBytes(3), _width, _height,
-					StbImageWriteSharp.ColorComponents.RedGreenBlue, ms, Mathf.Clamp(quality, 1, 100));
+					StbImageWriteSharp.ColorComponents.RedGreenBlue, ms, 75);
 				return ms.ToArray();
 			}
 		}
@@ -205,7 +181,7 @@ namespace UnityEngine
 		/// (destX, destY). No renderer draws into either, so what is read is blank: transparent from a render
 		/// texture, opaque black from the screen. Parts outside the target or this texture are skipped with an error.
 		/// </summary>
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			CheckReadable();
 			RenderTexture target = RenderTexture.active;

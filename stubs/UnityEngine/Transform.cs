@@ -39,9 +39,6 @@ namespace UnityEngine
 			set { localRotation = _parent == null ? value : Quaternion.Euler(value.eulerAngles - _parent.rotation.eulerAngles); }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
 		private static Vector3 Divide(Vector3 v, Vector3 s)
 		{
 			return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
@@ -73,11 +70,6 @@ namespace UnityEngine
 			if (_parent == null) return;
 			_parent.children.Remove(this);
 			_parent.children.Insert(System.Math.Max(0, System.Math.Min(index, _parent.children.Count)), this);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray()) child.SetParent(null);
 		}
 
 		/// <summary>A child by name, or a descendant by path "a/b/c"; inactive ones are found too.</summary>
@@ -137,8 +129,6 @@ namespace UnityEngine
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 
 		/// <summary>The position relative to the anchors, which sit together at the parent's pivot.</summary>
 		public Vector2 anchoredPosition

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.UI (Graphic, MaskableGraphic, Image, Text, LayoutElement, the layout groups,
+// Stands in for UnityEngine.UI (Graphic, Image, Text, LayoutElement, the layout groups,
 // ContentSizeFitter, ScrollRect) and UnityEngine.RectOffset. Nothing is drawn; the layout groups place their
 // children and the scroll rect moves its content, once a frame, so positions are as Unity's would be.
 using System.Collections.Generic;
@@ -8,8 +8,6 @@ namespace UnityEngine
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
-		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
 		public int horizontal { get { return left + right; } }
 		public int vertical { get { return top + bottom; } }
 	}
@@ -22,9 +20,7 @@ namespace UnityEngine.UI
 	{
 		private Material _material;
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
 		/// <summary>The default UI material unless one is set (its mainTexture stays null, as in Unity).</summary>
 		public virtual Material material
@@ -34,33 +30,21 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class MaskableGraphic : Graphic
+	public class Image : Graphic
 	{
-		public bool maskable = true;
-	}
-
-	public class Image : MaskableGraphic
-	{
-		private float _fillAmount = 1f;
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 		public Sprite sprite;
-		public Type type = Type.Simple;
-		public bool preserveAspect;
-
-		public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
 	}
 
 	[RequireComponent(typeof(RectTransform))]
 	public class LayoutElement : MonoBehaviour
 	{
 		public bool ignoreLayout;
-		public float minWidth = -1f, minHeight = -1f, preferredWidth = -1f, preferredHeight = -1f, flexibleWidth = -1f, flexibleHeight = -1f;
+		public float preferredWidth = -1f, preferredHeight = -1f;
 	}
 
 	/// <summary>
@@ -158,11 +142,6 @@ namespace UnityEngine.UI
 		protected override bool Vertical { get { return false; } }
 	}
 
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-	{
-		protected override bool Vertical { get { return true; } }
-	}
-
 	/// <summary>Cells fill rows left to right, top to bottom.</summary>
 	public class GridLayoutGroup : LayoutGroup
 	{
@@ -199,7 +178,7 @@ namespace UnityEngine.UI
 	/// <summary>Sizes its rect to the preferred size of the layout group on the same object (which does the work).</summary>
 	public class ContentSizeFitter : MonoBehaviour
 	{
-		public enum FitMode { Unconstrained = 0, MinSize = 1, PreferredSize = 2 }
+		public enum FitMode { Unconstrained = 0, PreferredSize = 2 }
 		public FitMode horizontalFit = FitMode.Unconstrained, verticalFit = FitMode.Unconstrained;
 	}
 
@@ -273,14 +252,6 @@ namespace UnityEngine.UI
 
 		public float horizontalNormalizedPosition { get { return Get(0); } set { Set(0, value); } }
 		public float verticalNormalizedPosition { get { return Get(1); } set { Set(1, value); } }
-
-		public Vector2 normalizedPosition
-		{
-			get { return new Vector2(Get(0), Get(1)); }
-			set { Set(0, value.x); Set(1, value.y); }
-		}
-
-		public void StopMovement() { velocity = Vector2.zero; }
 
 		internal override void EngineUpdate()
 		{

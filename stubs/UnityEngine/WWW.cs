@@ -19,14 +19,11 @@ namespace UnityEngine
 
 		public readonly string url;
 
-		public WWW(string url) : this(url, null) { }
-
-		/// <summary>postData (http only) makes the request a POST.</summary>
-		public WWW(string url, byte[] postData)
+		public WWW(string url)
 		{
 			this.url = url;
 			if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-				Request(postData);
+				Request();
 			else if (url.StartsWith("jar:file://", StringComparison.OrdinalIgnoreCase) && url.IndexOf("!/", StringComparison.Ordinal) > 0)
 			{
 				int bang = url.IndexOf("!/", StringComparison.Ordinal);
@@ -45,13 +42,11 @@ namespace UnityEngine
 			else Finish(null, "Couldn't open file " + path);
 		}
 
-		private async void Request(byte[] postData)
+		private async void Request()
 		{
 			try
 			{
-				using (HttpResponseMessage response = postData == null
-					? await _http.GetAsync(url, _cancel.Token)
-					: await _http.PostAsync(url, new ByteArrayContent(postData), _cancel.Token))
+				using (HttpResponseMessage response = await _http.GetAsync(url, _cancel.Token))
 				{
 					byte[] body = await response.Content.ReadAsByteArrayAsync(_cancel.Token);
 					Finish(body, response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase);
@@ -71,11 +66,9 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return _done; } }
-		public float progress { get { return _done ? 1f : 0f; } }
 		/// <summary>null when the request succeeded.</summary>
 		public string error { get { return _done ? _error : null; } }
 		public byte[] bytes { get { return _done ? _bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 
 		/// <summary>UTF-8; a byte-order mark stays as the first character, as the project's readers expect.</summary>
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
@@ -96,7 +89,6 @@ namespace UnityEngine
 			if (!tex.LoadImage(bytes)) Debug.LogError("WWW: " + url + " holds no PNG/JPG image");
 		}
 
-		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
 
 		/// <summary>Aborts a request still running.</summary>

@@ -159,7 +159,7 @@ namespace ValnoNor.Colouring
 				return;
 			}
 			int start = PixelIndex(point, false);
-			Color32 c = ToColour32(colour);
+			Color32 c = colour;
 			Array.Clear(_filled, 0, _filled.Length);
 			Stack<int> seeds = new Stack<int>();
 			seeds.Push(start);
@@ -279,12 +279,6 @@ namespace ValnoNor.Colouring
 			Stopwatch watch = Stopwatch.StartNew();
 			Colour(new Color(Random.Range(0f, 1f), Random.Range(0f, 1f), Random.Range(0f, 1f)), Vector2.zero);
 			Debug.Log("[ColouringArea] test fill of " + _width + "x" + _height + " took " + watch.ElapsedMilliseconds + " ms");
-		}
-
-		private static Color32 ToColour32(Color c)
-		{
-			return new Color32((byte)Mathf.RoundToInt(Mathf.Clamp01(c.r) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.g) * 255),
-				(byte)Mathf.RoundToInt(Mathf.Clamp01(c.b) * 255), (byte)Mathf.RoundToInt(Mathf.Clamp01(c.a) * 255));
 		}
 
 		/// <summary>

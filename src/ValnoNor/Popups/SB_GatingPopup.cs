@@ -31,8 +31,6 @@ namespace ValnoNor.Popups {
 
 		protected int _numTries;
 
-		public SB_GatingPopup() {}
-
 		/// <summary>
 		/// Subclasses set the holders before calling this; unset holders default to "panel".
 		/// The fields are found and the first sum made here, before Init runs.

@@ -30,7 +30,6 @@ namespace ValnoNor.Stickers
 		{
 			XmlElement node = (XmlElement)SB_Globals.CONFIG_XML.GetNode("config/stickers/sticker", "id", id.ToString());
 			StickerDataVO vo = new StickerDataVO();
-			vo.id = id;
 			if (node == null)
 			{
 				return vo;

@@ -6,7 +6,7 @@ namespace ValnoNor.InAppPurchasing.Local
 	/// One asset of a pack, read from its node in the pack XML, e.g.
 	/// &lt;asset id="doctors_01" assetName="default_pack/doctors_01.png" priority="1" locked="false"/&gt;.
 	/// </summary>
-	public class SB_PackAsset
+	public abstract class SB_PackAsset
 	{
 		public string id = string.Empty;
 		public string assetName = string.Empty;
@@ -14,14 +14,9 @@ namespace ValnoNor.InAppPurchasing.Local
 		public bool locked = false;
 
 		/// <summary>
-		/// The asset's file, relative to the local asset folder; subclasses give the full location.
+		/// The location of the asset's file.
 		/// </summary>
-		public virtual string FileName
-		{
-			get {
-				return assetName;
-			}
-		}
+		public abstract string FileName { get; }
 
 		/// <summary>
 		/// Each attribute is optional and keeps its default when absent; a bad number or boolean

@@ -6,7 +6,7 @@ namespace ValnoNor.InAppPurchasing.Local
 	/// <summary>
 	/// Contents of one pack, built from its pack XML; subclasses read their own sections in Init.
 	/// </summary>
-	public class SB_PackContents
+	public abstract class SB_PackContents
 	{
 		protected XmlDocument _xml;
 
@@ -16,16 +16,8 @@ namespace ValnoNor.InAppPurchasing.Local
 		}
 
 		/// <summary>
-		/// Adds an SB_PackAsset to arr for each node found at assetPath, in document order.
+		/// Adds the subclass's pack asset to arr for each node found at assetPath.
 		/// </summary>
-		protected virtual void SetupPackAssets(string assetPath, ArrayList arr)
-		{
-			foreach(XmlNode node in _xml.SelectNodes(assetPath))
-			{
-				SB_PackAsset packAsset = new SB_PackAsset();
-				packAsset.ParseXML(node);
-				arr.Add(packAsset);
-			}
-		}
+		protected abstract void SetupPackAssets(string assetPath, ArrayList arr);
 	}
 }
