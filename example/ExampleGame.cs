@@ -1,6 +1,6 @@
 // The player's example game, the caller of the game framework: config/games/game[@id='1'] played in the ExampleGame
 // scene and ended in ExampleGameFinished. It opens with its difficulty select; each press of its target scores a
-// point; btn_done is game over, which shows the score.
+// point; btn_done ends the game and opens the finished scene with the score, which the finished scene counts up.
 using ValnoNor;
 using ValnoNor.Controls;
 using ValnoNor.Data;

@@ -42,7 +42,7 @@ namespace Tests
 			string shared = Data + "/shared/";
 			string email = File.ReadAllText(shared + "1_email.txt");
 			Assert.Contains("subject: My colouring picture", email);
-			Assert.Contains("I coloured in this picture and wanted to share it with you.", email);
+			Assert.EndsWith("Hello,\n\nI coloured in this picture and wanted to share it with you.", email);
 			Assert.EndsWith("Look at the picture I coloured in!", File.ReadAllText(shared + "2_whatsapp.txt"));
 			Assert.True(File.Exists(shared + "3_sharesheet.txt"));
 			Texture2D image = new Texture2D(1, 1);
