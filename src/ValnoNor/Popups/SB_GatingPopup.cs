@@ -13,7 +13,6 @@ namespace ValnoNor.Popups {
 	/// </summary>
 	public class SB_GatingPopup : SB_BasePopup {
 		public const string OPTION_GATING_SUCCESS = "gatingSuccess";
-		public const int MAX_TRIES = 3;
 		private const string NUMBER_BTN_PREFIX = "number_";
 
 		protected Transform _sumTransformHolder;
@@ -71,58 +70,15 @@ namespace ValnoNor.Popups {
 		}
 
 		/// <summary>
-		/// A division or a multiplication of numbers from 2 to 5 (_operation 0 or 1).
+		/// The sum, the digits typed and the check of the answer are the game's own gate's.
 		/// </summary>
 		protected virtual void CreateSum() {
-			_operation = Random.Range( 0, 2 );
-			int a = Random.Range( 2, 6 );
-			int b = Random.Range( 2, 6 );
-
-			if( _operation == 0 ) {
-				_num1 = a * b;
-				_num2 = b;
-				_sum = a;
-			} else {
-				_num1 = a;
-				_num2 = b;
-				_sum = a * b;
-			}
-
-			_num1Text.text = _num1.ToString();
-			_num2Text.text = _num2.ToString();
-			_inputSumText.text = "?";
 		}
 
-		/// <summary>
-		/// Replaces the "?" placeholder; the answer takes at most two digits.
-		/// </summary>
 		protected virtual void numberChosen( string num ) {
-			if( _inputSumText.text == "?" ) {
-				_inputSumText.text = string.Empty;
-			}
-			if( _inputSumText.text.Length < 2 ) {
-				_inputSumText.text += num;
-			}
 		}
 
 		protected virtual void ValidateSum() {
-			int answer;
-			if( !int.TryParse( _inputSumText.text, out answer ) ) {
-				return;
-			}
-
-			if( answer == _sum ) {
-				Success( true );
-				return;
-			}
-
-			_numTries++;
-			if( _numTries >= MAX_TRIES ) {
-				Close();
-				return;
-			}
-			CreateSum();
-			Success( false );
 		}
 
 		/// <summary>

@@ -40,15 +40,11 @@ namespace ValnoNor.Stickers
 		}
 
 		/// <summary>
-		/// Adds id to the profile's comma list of collected stickers, once, and saves the profile.
+		/// Adds id to the profile's comma list of collected stickers and saves the profile.
 		/// </summary>
 		public void CollectSticker(int id)
 		{
 			SB_ProfileVO profile = SB_UserProfileManager.instance.CurrentProfile;
-			if (System.Array.IndexOf(profile.collectedStickers.Split(','), id.ToString()) > -1)
-			{
-				return;
-			}
 			profile.collectedStickers += "," + id;
 			SB_UserProfileManager.instance.SaveProfileData(profile);
 		}

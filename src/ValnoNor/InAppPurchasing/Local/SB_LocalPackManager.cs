@@ -27,14 +27,18 @@ namespace ValnoNor.InAppPurchasing.Local
 
 		private List<string> _packIDs = new List<string>();
 		private Dictionary<string, XmlDocument> _packXMLs = new Dictionary<string, XmlDocument>();
+		private bool _loaded = false;
 
 		/// <summary>
-		/// The packs already installed are read at once, so they are listed even before the start's
-		/// pack check has asked for a load.
+		/// The packs already installed are read on the first question, so they are listed even when
+		/// nothing has asked for a load yet.
 		/// </summary>
-		private SB_LocalPackManager()
+		private void LoadIfNeeded()
 		{
-			LoadAllPackXMLs(null);
+			if(!_loaded)
+			{
+				LoadAllPackXMLs(null);
+			}
 		}
 
 		private string PackXMLFolder
@@ -51,6 +55,7 @@ namespace ValnoNor.InAppPurchasing.Local
 		public void LoadAllPackXMLs(Action<bool> callback)
 		{
 			bool success = true;
+			_loaded = true;
 			_packIDs.Clear();
 			_packXMLs.Clear();
 
@@ -85,6 +90,7 @@ namespace ValnoNor.InAppPurchasing.Local
 
 		public ArrayList GetAllAvailablePackIDs()
 		{
+			LoadIfNeeded();
 			return new ArrayList(_packIDs);
 		}
 
@@ -93,6 +99,7 @@ namespace ValnoNor.InAppPurchasing.Local
 		/// </summary>
 		public XmlDocument GetPackXML(string packID)
 		{
+			LoadIfNeeded();
 			XmlDocument xml;
 			_packXMLs.TryGetValue(packID, out xml);
 			return xml;

@@ -25,7 +25,6 @@ namespace ValnoNor.UI.ScrollableMenu
 		private List<SB_ScrollableMenuItem> _items = new List<SB_ScrollableMenuItem>();
 		private List<SB_ScrollableMenuItem> _thumbsToLoad = new List<SB_ScrollableMenuItem>();
 		private ScrollRect _scrollRect;
-		private bool _enabled = true;
 		private int _scrollId;
 
 		public List<SB_ScrollableMenuItem> Items
@@ -99,19 +98,17 @@ namespace ValnoNor.UI.ScrollableMenu
 		/// </summary>
 		public void Enable()
 		{
-			_enabled = true;
 			ScrollRect.enabled = true;
 		}
 
 		public void Disable()
 		{
-			_enabled = false;
 			ScrollRect.enabled = false;
 		}
 
 		private void HandleItemReleased(SB_ScrollableMenuItem item)
 		{
-			if (_enabled && OnReleaseCallback != null)
+			if (ScrollRect.enabled && OnReleaseCallback != null)
 			{
 				OnReleaseCallback(item);
 			}
