@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 using ValnoNor.Colouring;
 using ValnoNor.Games.Colouring;
 using ValnoNor.UI.ScrollableMenu;
@@ -18,7 +17,7 @@ namespace Tests
 	{
 		ColourMenu Menu { get { return Find("ColourMenu").GetComponent<ColourMenu>(); } }
 
-		string Title { get { return Find("ColourMenu/SwipeMenu/title/label").GetComponent<Text>().text; } }
+		string Title { get { return TextAt("ColourMenu/SwipeMenu/title/label"); } }
 
 		RecentColoursMenuItem FirstInBar { get { return (RecentColoursMenuItem)Find("RecentColours/Menu").GetComponent<SB_ScrollableMenu>().Items[0]; } }
 

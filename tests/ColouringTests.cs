@@ -23,7 +23,6 @@ namespace Tests
 
 		protected ColouringTest()
 		{
-			SB_BaseScene.SCENE_CONFIG_OBJECT = null;
 			ZipUtil.Unzip(Path.Combine(Application.dataPath, "assets/Packs/default_pack/default_pack_2x.zip"), Data);
 		}
 

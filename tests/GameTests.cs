@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Xml;
 using Example;
 using UnityEngine;
-using UnityEngine.UI;
 using ValnoNor.Base;
 using ValnoNor.Controls;
 using ValnoNor.Games.Common.Engines.Placement;
@@ -25,7 +24,6 @@ namespace Tests
 		private const string PAUSE = "SB_GamePausedPopup(Clone)/panel/";
 		private const string HELP = "SB_HelpPopup(Clone)";
 		private const string QUIT = "SB_GameQuitPopup(Clone)/panel/";
-		private const string GATE = "MelmeVioGatingPopup(Clone)/panel/";
 		private const string DELETE = "SB_ConfirmProfileDeletePopup(Clone)/panel/";
 		private const string FINISHED = "ExampleGameFinished";
 
@@ -38,11 +36,7 @@ namespace Tests
 
 		private static GameDataVO GameData() { return SB_UserProfileManager.instance.CurrentProfile.gameData[0]; }
 
-		private static string Text(string path) { return Find(path).GetComponent<Text>().text; }
-
 		private static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
-
-		private static int Count(string text) { return EngineHost.Log.Count(l => l.Contains(text)); }
 
 		private static object Call(object target, string method)
 		{
@@ -70,7 +64,7 @@ namespace Tests
 			ExampleGame game = StartGame();
 			Run("press SB_UIControls/ui_pause_btn");
 			Assert.Equal(SB_BaseView.STATE_PAUSED, game.State());
-			Assert.Equal("Paused", Text(PAUSE + "text/title"));
+			Assert.Equal("Paused", TextAt(PAUSE + "text/title"));
 			Assert.Equal("ui_button_audio_on", Sprite(PAUSE + "music_btn/Sprite"));
 			Run("press " + PAUSE + "music_btn");
 			Assert.True(SB_SoundManager.instance.muted);
@@ -81,7 +75,7 @@ namespace Tests
 
 			Run("press SB_UIControls/ui_pause_btn", "press " + PAUSE + "howtoplay_btn");
 			Assert.Null(Find(PAUSE));
-			Assert.Equal("How to colour", Text(HELP + "/panel/Page1/Title"));
+			Assert.Equal("How to colour", TextAt(HELP + "/panel/Page1/Title"));
 			Run("press " + HELP + "/panel/close_btn");
 			Assert.Null(Find(HELP));
 			Assert.NotNull(Find(PAUSE));
@@ -90,29 +84,12 @@ namespace Tests
 			Assert.Equal(1, Count("no such scene 'TitleMenu'"));
 
 			Run("press SB_UIControls/ui_menu_btn");
-			Assert.Equal("Are you sure?", Text(QUIT + "text/title"));
+			Assert.Equal("Are you sure?", TextAt(QUIT + "text/title"));
 			Run("press " + QUIT + "cancel_btn", "frames 10");
 			Assert.Null(Find(QUIT));
 			Assert.Equal(1, Count("no such scene 'TitleMenu'"));
 			Run("press SB_UIControls/ui_menu_btn", "press " + QUIT + "ok_btn", "frames 10");
 			Assert.Equal(2, Count("no such scene 'TitleMenu'"));
-			Assert.False(Logged("Exception"));
-		}
-
-		[Fact]
-		public void PausePopupParentsOpensTheGateWhoseSuccessAsksForTheShop()
-		{
-			ExampleGame game = StartGame();
-			Run("press SB_UIControls/ui_pause_btn", "press " + PAUSE + "parentsarea_btn");
-			Assert.Null(Find(PAUSE));
-			Assert.Equal("ShopScene_Menu", game.CurrentPopup.vo.data);
-			Run("press " + GATE + "step1/step1_tick_btn");
-			int a = int.Parse(Text(GATE + "step2/question/num1")), b = int.Parse(Text(GATE + "step2/question/num2"));
-			int answer = Find(GATE + "step2/question/operator/divide") != null ? a / b : a * b;
-			foreach (char digit in answer.ToString()) Run("press " + GATE + "step2/numbers/number_" + digit + "_btn");
-			Run("press " + GATE + "step2/tick_btn", "frames 10");
-			Assert.Null(Find(GATE));
-			Assert.True(Logged("no such scene 'ShopScene_Menu'"));
 			Assert.False(Logged("Exception"));
 		}
 
@@ -194,18 +171,18 @@ namespace Tests
 		{
 			Assert.True(Player.Start());
 			Run("load Help", "frames 1");
-			Assert.Equal("How to colour", Text("Help/text/title"));
+			Assert.Equal("How to colour", TextAt("Help/text/title"));
 			Assert.NotNull(Find("Help/help_holder/SB_HelpPopup(Clone)/panel/Page1"));
 			Assert.Null(Find("Help/help_holder/SB_HelpPopup(Clone)/bg_trans_60pc"));
 			Assert.Null(Find("Help/help_holder/SB_HelpPopup(Clone)/panel/close_btn"));
 			Run("press Help/next_btn");
-			Assert.Equal("How to move around", Text("Help/text/title"));
-			Assert.Equal("Swipe left or right to see more.", Text("Help/help_holder/SB_GenericSwipeHelp(Clone)/panel/Page1/Text1"));
+			Assert.Equal("How to move around", TextAt("Help/text/title"));
+			Assert.Equal("Swipe left or right to see more.", TextAt("Help/help_holder/SB_GenericSwipeHelp(Clone)/panel/Page1/Text1"));
 			Assert.Null(Find("Help/help_holder/SB_HelpPopup(Clone)"));
 			Run("press Help/next_btn");
-			Assert.Equal("How to colour", Text("Help/text/title"));
+			Assert.Equal("How to colour", TextAt("Help/text/title"));
 			Run("press Help/prev_btn");
-			Assert.Equal("How to move around", Text("Help/text/title"));
+			Assert.Equal("How to move around", TextAt("Help/text/title"));
 			Assert.Equal(1, Find("Help/help_holder").transform.childCount);
 		}
 
@@ -241,7 +218,7 @@ namespace Tests
 				game.ShowPopup(SB_PopupTypes.CONFIRM_DELETE_PROFILE_POPUP);
 				game.CurrentPopup.OnOptionChosen += (popup, option) => answers.Add(option);
 				Run("frames 1");
-				Assert.Equal("Ada", Text(DELETE + "profile/name"));
+				Assert.Equal("Ada", TextAt(DELETE + "profile/name"));
 				Assert.Equal("avatar_cat", Sprite(DELETE + "profile/pic"));
 				Assert.Null(Find(DELETE + "profile/custom_pic"));
 				Run("press " + DELETE + button);

@@ -147,7 +147,7 @@ namespace Tests
 			Tap(left);
 			Run("press SB_ContinueDrawingPopup(Clone)/panel/options/delete_btn", "press SB_ContinueDrawingPopup(Clone)/panel/confirm/yes_btn", "frames 5");
 			Assert.False(Directory.Exists(second));
-			Assert.StartsWith("You have not coloured", Find("ColouringMenuMyCreations/Canvas/Message").GetComponent<Text>().text);
+			Assert.StartsWith("You have not coloured", TextAt("ColouringMenuMyCreations/Canvas/Message"));
 			Assert.Null(SB_BaseScene.SCENE_CONFIG_OBJECT);
 			Assert.False(Logged("Exception"));
 		}
@@ -156,7 +156,7 @@ namespace Tests
 		public void InspirationListsItsPicturesAndOpensOneAsANewCreation()
 		{
 			Assert.Empty(Open("ColouringMenuInspiration"));
-			Assert.Equal("There are no inspiration pictures yet.", Find("ColouringMenuInspiration/Canvas/Message").GetComponent<Text>().text);
+			Assert.Equal("There are no inspiration pictures yet.", TextAt("ColouringMenuInspiration/Canvas/Message"));
 
 			string folder = Creation("555", "inspiration");
 			ColouringMenuItem item = Assert.Single(Open("ColouringMenuInspiration"));
@@ -178,7 +178,7 @@ namespace Tests
 
 			Directory.CreateDirectory(Data + "/user1/drawings/animals_pack_1/99");
 			TapPage();
-			Assert.StartsWith("Too many pictures", Find("SB_AlertPopup(Clone)/panel/text/title").GetComponent<Text>().text);
+			Assert.StartsWith("Too many pictures", TextAt("SB_AlertPopup(Clone)/panel/text/title"));
 			Assert.False(Find("SB_AlertPopup(Clone)/panel/cancel_btn"));
 			Assert.Null(SB_BaseScene.SCENE_CONFIG_OBJECT.GetValue("colouringGameData"));
 			Run("press SB_AlertPopup(Clone)/panel/ok_btn", "frames 10");

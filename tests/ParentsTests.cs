@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Example;
 using UnityEngine;
-using UnityEngine.UI;
 using ValnoNor;
 using ValnoNor.Base;
 using ValnoNor.Popups;
@@ -20,16 +19,6 @@ namespace Tests
 		private const string Home = "SB_ParentsAreaScene/Buttons/HomePage/";
 		private const string Info = "SB_ParentsAreaScene/Buttons/InfoPage/";
 		private const string Redeem = "SB_RedeemCodeScene/";
-
-		private static string TextAt(string path)
-		{
-			return Find(path).GetComponent<Text>().text;
-		}
-
-		private static int Count(string text)
-		{
-			return EngineHost.Log.Count(l => l.Contains(text));
-		}
 
 		/// <summary>The gate as a scene opens it, over the scene showing.</summary>
 		private static void OpenGate(string data)
@@ -83,6 +72,7 @@ namespace Tests
 		public void GateWarnsOnceThenTheRightAnswerPasses()
 		{
 			PlayThenPause();
+			Assert.Null(Find("SB_GamePausedPopup(Clone)"));
 			Assert.NotNull(Find(Gate + "step1"));
 			Assert.Null(Find(Gate + "step2"));
 			Assert.Equal("Ask a grown-up", TextAt(Gate + "text/title"));
@@ -95,10 +85,12 @@ namespace Tests
 
 			Run("press SB_GamePausedPopup(Clone)/panel/parentsarea_btn", "frames 2");
 			Assert.Null(Find(Gate + "step1"));
+			Assert.Equal("ShopScene_Menu", UnityEngine.Object.FindObjectOfType<SB_BaseScene>().CurrentPopup.vo.data);
 			Enter(Answer());
-			Run("frames 2");
+			Run("frames 10");
 			Assert.True(Logged("Flurry: logEvent ExampleGame_gatingSuccess"));
 			Assert.Null(Find("MelmeVioGatingPopup(Clone)"));
+			Assert.True(Logged("no such scene 'ShopScene_Menu'"));
 
 			OpenGate("ParentsArea");
 			Assert.Null(Find(Gate + "step1"));

@@ -46,9 +46,19 @@ namespace Tests
 			return EngineHost.Log.Any(l => l.Contains(text));
 		}
 
+		protected static int Count(string text)
+		{
+			return EngineHost.Log.Count(l => l.Contains(text));
+		}
+
 		protected static GameObject Find(string path)
 		{
 			return GameObject.Find(path);
+		}
+
+		protected static string TextAt(string path)
+		{
+			return Find(path).GetComponent<UnityEngine.UI.Text>().text;
 		}
 	}
 }

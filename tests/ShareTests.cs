@@ -33,8 +33,8 @@ namespace Tests
 			Assert.True(File.Exists(creation + "/doctors_01_sharing.jpg"));
 			Assert.NotNull(Picture.Find("ColouringArea(Clone)"));
 			Assert.Equal(0.5f, Picture.localScale.x);
-			Assert.Equal("My creations", Find("End/title/label").GetComponent<UnityEngine.UI.Text>().text);
-			Assert.Equal("Share your picture", Find("End/Share/Title/label").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("My creations", TextAt("End/title/label"));
+			Assert.Equal("Share your picture", TextAt("End/Share/Title/label"));
 
 			Press(Share + "share_email_btn");
 			Press(Share + "share_whatsapp_btn");

@@ -95,7 +95,7 @@ namespace Tests
 			SB_UIControls.instance.OverrideBackButton(true);
 			Run("press SB_UIControls/ui_back_btn", "frames 10");
 			Assert.Equal(3, SB_SceneHistory.instance.Length);
-			Assert.Equal(2, EngineHost.Log.FindAll(l => l.Contains("Splash_ButtonPressed")).Count);
+			Assert.Equal(2, Count("Splash_ButtonPressed"));
 			Assert.Equal(SB_BaseView.STATE_INTRO_COMPLETE, Find("Splash").GetComponent<SB_SplashScene>().State());
 		}
 
