@@ -1,9 +1,9 @@
 // The builder helpers of the player's layouts. A layout is a class in namespace Example.Layouts (a file in
 // example/Layouts/) with a `public static void Register()`, which the player calls once at start; it registers
 // the builders of its scenes (by scene name) and prefabs (by Resources.Load path). A builder makes the objects
-// the scripts look up; they wake (Awake, OnEnable) after it returns. For example:
+// the scripts look up; they wake (Awake, OnEnable) after it returns. Scene builds the main camera before the
+// scene's own builder runs. For example:
 //   Layout.Scene("Splash", () => {
-//       Layout.MainCamera();
 //       GameObject scene = Layout.Go("Splash", null, typeof(SplashScene));
 //       scene.Child("ui_next_btn", typeof(SpriteRenderer), typeof(SB_Button)).At(0, -200).Box(120, 60);
 //   });
@@ -15,7 +15,8 @@ namespace Example
 {
 	public static class Layout
 	{
-		public static void Scene(string name, Action build) { EngineHost.Scenes[name] = build; }
+		/// <summary>Registers the scene's builder; the scene's camera is built first.</summary>
+		public static void Scene(string name, Action build) { EngineHost.Scenes[name] = () => { MainCamera(); build(); }; }
 
 		/// <summary>build returns the template tree Resources.Load(path) gives (Instantiate clones it).</summary>
 		public static void Prefab(string path, Func<GameObject> build) { EngineHost.Prefabs[path] = build; }
@@ -32,14 +33,12 @@ namespace Example
 		public static GameObject Child(this GameObject parent, string name, params Type[] components) { return Go(name, parent.transform, components); }
 
 		/// <summary>
-		/// The scenes' camera, which Camera.main finds: tagged MainCamera, at z -10, its orthographic size half the
-		/// screen's height, with a tk2dCamera, a BlurEffect and the SB_GameCamera that zooms and blurs them.
+		/// The scenes' camera, which Camera.main finds: tagged MainCamera, at z -10, with a tk2dCamera, a BlurEffect
+		/// and the SB_GameCamera that zooms and blurs them.
 		/// </summary>
-		public static GameObject MainCamera()
+		static void MainCamera()
 		{
-			GameObject go = Go("Main Camera", null, typeof(Camera), typeof(tk2dCamera), typeof(BlurEffect), typeof(ValnoNor.Cam.SB_GameCamera)).At(0f, 0f, -10f).Tagged("MainCamera");
-			go.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
-			return go;
+			Go("Main Camera", null, typeof(Camera), typeof(tk2dCamera), typeof(BlurEffect), typeof(ValnoNor.Cam.SB_GameCamera)).At(0f, 0f, -10f).Tagged("MainCamera");
 		}
 
 		/// <summary>An SB_Button (with the SpriteRenderer it draws on) and a collider of that size, at x, y.</summary>
@@ -52,6 +51,19 @@ namespace Example
 		public static GameObject Label(this GameObject parent, string name)
 		{
 			return parent.Child(name, typeof(UnityEngine.UI.Text));
+		}
+
+		/// <summary>
+		/// A popup's root (at z -8, before the scene and the ui overlay) with its script, and the panel it returns:
+		/// a SpriteRenderer holding the texts text/title and text/body.
+		/// </summary>
+		public static GameObject Popup(string name, Type script)
+		{
+			GameObject panel = Go(name, null, script).At(0f, 0f, -8f).Child("panel", typeof(SpriteRenderer));
+			GameObject text = panel.Child("text");
+			text.Label("title").At(0f, 280f);
+			text.Label("body").At(0f, 230f);
+			return panel;
 		}
 
 		public static T Add<T>(this GameObject go, Action<T> init = null) where T : Component
@@ -83,12 +95,6 @@ namespace Example
 		public static GameObject Tagged(this GameObject go, string tag)
 		{
 			go.tag = tag;
-			return go;
-		}
-
-		public static GameObject Layer(this GameObject go, int layer)
-		{
-			go.layer = layer;
 			return go;
 		}
 

@@ -19,7 +19,6 @@ namespace Example.Layouts
 		{
 			Layout.Scene("ColouringGame", () =>
 			{
-				Layout.MainCamera();
 				GameObject scene = Layout.Go("ColouringGame", null, typeof(ColouringScene));
 				BuildPicture(scene.Child("Game"));
 				BuildColourMenu(scene);

@@ -21,7 +21,6 @@ namespace Example.Layouts
 		{
 			Layout.Scene("ExampleGame", () =>
 			{
-				Layout.MainCamera();
 				GameObject game = Layout.Go("ExampleGame", null, typeof(ExampleGame));
 				game.Button("btn_skip", 440f, -320f);
 				game.Button("btn_next", 440f, -220f);
@@ -33,7 +32,6 @@ namespace Example.Layouts
 
 			Layout.Scene("ExampleGameFinished", () =>
 			{
-				Layout.MainCamera();
 				GameObject scene = Layout.Go("ExampleGameFinished", null, typeof(ExampleGameFinished));
 				GameObject holder = scene.Child("Panel").Child("StickerHolder", typeof(Animator)).At(0f, 100f);
 				holder.Child("star", typeof(tk2dSprite));
@@ -45,7 +43,6 @@ namespace Example.Layouts
 
 			Layout.Scene("Help", () =>
 			{
-				Layout.MainCamera();
 				GameObject help = Layout.Go("Help", null, typeof(SB_HelpScene));
 				help.Child("text").Label("title").At(0f, 330f).Add<SB_TextField>();
 				help.Child("bugbies", typeof(tk2dSprite)).At(-400f, -300f);
@@ -56,7 +53,7 @@ namespace Example.Layouts
 
 			Layout.Prefab("Prefabs/SB_GamePausedPopup_Prefab", () =>
 			{
-				GameObject panel = Popup("SB_GamePausedPopup", typeof(MelmeVioGamePausedPopup));
+				GameObject panel = Layout.Popup("SB_GamePausedPopup", typeof(MelmeVioGamePausedPopup));
 				string[] names = { "music_btn", "parentsarea_btn", "howtoplay_btn", "menu_btn", "continue_btn" };
 				for (int i = 0; i < names.Length; i++) panel.Button(names[i], 0f, 200f - 100f * i, 300f, 80f).Label("label");
 				panel.transform.Find("music_btn").gameObject.Child("Sprite", typeof(tk2dSprite)).At(-120f, 0f);
@@ -65,7 +62,7 @@ namespace Example.Layouts
 
 			Layout.Prefab("Prefabs/SB_GameQuitPopup_Prefab", () =>
 			{
-				GameObject panel = Popup("SB_GameQuitPopup", typeof(SB_GameQuitPopup));
+				GameObject panel = Layout.Popup("SB_GameQuitPopup", typeof(SB_GameQuitPopup));
 				panel.Button("ok_btn", -100f, -100f, 160f, 80f);
 				panel.Button("cancel_btn", 100f, -100f, 160f, 80f);
 				return panel.transform.parent.gameObject;
@@ -73,7 +70,7 @@ namespace Example.Layouts
 
 			Layout.Prefab("Prefabs/SB_ConfirmProfileDeletePopup_Prefab", () =>
 			{
-				GameObject panel = Popup("SB_ConfirmProfileDeletePopup", typeof(SB_ConfirmProfileDeletePopup));
+				GameObject panel = Layout.Popup("SB_ConfirmProfileDeletePopup", typeof(SB_ConfirmProfileDeletePopup));
 				GameObject profile = panel.Child("profile").At(0f, 20f);
 				profile.Child("custom_pic", typeof(MeshRenderer));
 				profile.Child("pic", typeof(tk2dSprite));
@@ -102,20 +99,10 @@ namespace Example.Layouts
 			});
 		}
 
-		// A popup's root (at z -8, before the scene and the ui overlay) and its panel with the title and body texts.
-		static GameObject Popup(string name, Type script)
-		{
-			GameObject panel = Layout.Go(name, null, script).At(0f, 0f, -8f).Child("panel", typeof(SpriteRenderer));
-			GameObject text = panel.Child("text");
-			text.Label("title").At(0f, 280f);
-			text.Label("body").At(0f, 230f);
-			return panel;
-		}
-
 		// A help popup: its backdrop (hidden when the Help scene hosts it), close button and one page of copy.
 		static GameObject HelpPopup(string name, Type script)
 		{
-			GameObject panel = Popup(name, script);
+			GameObject panel = Layout.Popup(name, script);
 			panel.transform.parent.gameObject.Child("bg_trans_60pc", typeof(SpriteRenderer)).At(0f, 0f, 1f);
 			panel.Button("close_btn", 420f, 300f);
 			GameObject page = panel.Child("Page1");

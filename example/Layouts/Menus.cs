@@ -48,23 +48,25 @@ namespace Example.Layouts
 		{
 			Layout.Scene(scene, () =>
 			{
-				Layout.MainCamera();
 				GameObject root = Layout.Go(scene, null, script);
 				root.Child("title").At(0f, 330f).Label("label");
 				GameObject canvas = root.Child("Canvas");
 
 				GameObject menu = canvas.Child("Menu", typeof(RectTransform), typeof(ScrollRect), typeof(SB_ScrollableMenu)).At(0f, -10f);
 				GameObject view = menu.Child("Viewport", typeof(RectTransform));
-				GameObject content = view.Child("Content", typeof(RectTransform), typeof(GridLayoutGroup), typeof(ContentSizeFitter)).At(0f, 260f);
+				GameObject content = view.Child("Content", typeof(RectTransform)).At(0f, 260f);
+				content.Add<GridLayoutGroup>(g =>
+				{
+					g.cellSize = new Vector2(200f, 200f);
+					g.spacing = new Vector2(20f, 20f);
+					g.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+					g.constraintCount = 4;
+				});
+				content.Add<ContentSizeFitter>(f => f.verticalFit = ContentSizeFitter.FitMode.PreferredSize);
 				((RectTransform)menu.transform).sizeDelta = ((RectTransform)view.transform).sizeDelta = new Vector2(900f, 520f);
 				RectTransform contentRect = (RectTransform)content.transform;
 				contentRect.sizeDelta = new Vector2(880f, 520f);
 				contentRect.pivot = new Vector2(0.5f, 1f);
-				content.GetComponent<GridLayoutGroup>().cellSize = new Vector2(200f, 200f);
-				content.GetComponent<GridLayoutGroup>().spacing = new Vector2(20f, 20f);
-				content.GetComponent<GridLayoutGroup>().constraint = GridLayoutGroup.Constraint.FixedColumnCount;
-				content.GetComponent<GridLayoutGroup>().constraintCount = 4;
-				content.GetComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
 				ScrollRect scroll = menu.GetComponent<ScrollRect>();
 				scroll.horizontal = false;
 				scroll.content = contentRect;

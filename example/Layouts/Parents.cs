@@ -26,11 +26,7 @@ namespace Example.Layouts
 		// Step 1 (the warning and its tick) and step 2 (the sum, the number pad, tick and delete) share the panel.
 		static GameObject Gate()
 		{
-			GameObject gate = Layout.Go("MelmeVioGatingPopup", null, typeof(MelmeVioGatingPopup)).At(0f, 0f, -8f);
-			GameObject panel = gate.Child("panel", typeof(SpriteRenderer));
-			GameObject text = panel.Child("text");
-			text.Label("title").At(0f, 280f);
-			text.Label("body").At(0f, 230f);
+			GameObject panel = Layout.Popup("MelmeVioGatingPopup", typeof(MelmeVioGatingPopup));
 			Btn(panel, "close_btn", 420f, 300f);
 			GameObject step1 = panel.Child("step1");
 			step1.Child("text").Label("body").At(0f, 80f);
@@ -49,14 +45,13 @@ namespace Example.Layouts
 			for (int i = 0; i < 10; i++) Btn(numbers, "number_" + i + "_btn", -240f + 120f * (i % 5), -100f * (i / 5));
 			Btn(step2, "delete_btn", -300f, -280f);
 			Btn(step2, "tick_btn", 300f, -280f);
-			return gate;
+			return panel.transform.parent.gameObject;
 		}
 
 		// Home page: more games, more info, rate app and the two switches; info page: the four web pages.
 		// The switches poll the mouse: sound's On/Off at screen (462, 324) / (562, 324), sharing's at y 224.
 		static void ParentsArea()
 		{
-			Layout.MainCamera();
 			GameObject scene = Layout.Go("SB_ParentsAreaScene", null, typeof(SB_ParentsAreaScene));
 			scene.Child("WebViewHolder", typeof(SB_WebViewHandler)).Tagged("WebView");
 			scene.Child("text").Label("title").At(0f, 300f);
@@ -77,9 +72,8 @@ namespace Example.Layouts
 
 		static void MoreInfo()
 		{
-			Layout.MainCamera();
 			GameObject scene = Layout.Go("SB_MoreInfoScene", null, typeof(SB_MoreInfoScene));
-			scene.Child("text").Child("title", typeof(Text), typeof(SB_TextField)).At(0f, 300f);
+			scene.Child("text").Label("title").At(0f, 300f).Add<SB_TextField>();
 			string[] pages = { "terms_btn", "privacy_btn", "contact_btn", "disclaimer_btn" };
 			for (int i = 0; i < pages.Length; i++) Btn(scene, pages[i], 0f, 160f - 80f * i, 240f, 60f);
 		}
@@ -87,7 +81,6 @@ namespace Example.Layouts
 		// The page fills the screen above a black bar; the scene shows the bar on waking.
 		static void WebViewGeneric()
 		{
-			Layout.MainCamera();
 			GameObject scene = Layout.Go("SB_WebViewGenericScene", null, typeof(SB_WebViewGenericScene));
 			scene.Child("WebView", typeof(UniWebView)).Tagged("WebView");
 			scene.Child("bottom_black_bar", typeof(SpriteRenderer)).At(0f, -369f).Scaled(1024f, 30f).Inactive();
@@ -96,13 +89,12 @@ namespace Example.Layouts
 		// The keyboard's keys are named by their character (KEYS, in rows of ten) and "delete".
 		static void RedeemCode()
 		{
-			Layout.MainCamera();
 			GameObject scene = Layout.Go("SB_RedeemCodeScene", null, typeof(SB_RedeemCodeScene));
-			scene.Child("text").Child("title", typeof(Text), typeof(SB_TextField)).At(0f, 320f);
+			scene.Child("text").Label("title").At(0f, 320f).Add<SB_TextField>();
 			scene.Child("logos").Child("bugbies", typeof(tk2dSprite)).At(-400f, 300f);
 			GameObject input = scene.Child("input_code").At(0f, 200f);
-			input.Child("text_input", typeof(Text), typeof(SB_TextField));
-			input.Child("status_msg", typeof(Text), typeof(SB_TextField));
+			input.Label("text_input").Add<SB_TextField>();
+			input.Label("status_msg").Add<SB_TextField>();
 			Btn(scene, "ok_btn", 360f, 200f);
 			GameObject keyboard = scene.Child("Keyboard", typeof(SB_Keyboard)).At(0f, -120f);
 			for (int i = 0; i < KEYS.Length; i++)

@@ -13,14 +13,12 @@ namespace Example.Layouts
 		{
 			Layout.Scene("MainApp", () =>
 			{
-				Layout.MainCamera();
 				GameObject app = Layout.Go("MainApp", null, typeof(SB_BuildSettings), typeof(MainApp));
 				app.GetComponent<SB_BuildSettings>().platform = SB_BuildPlatforms.GooglePlay;
 			});
 
 			Layout.Scene("Splash", () =>
 			{
-				Layout.MainCamera();
 				Layout.Go("Splash", null, typeof(SB_SplashScene)).Add<Animator>(a => a.runtimeAnimatorController = new RuntimeAnimatorController("Intro")
 					.State("Intro", "IntroComplete").State("Outro", "OutroComplete").State("Slide1").State("Slide2").State("Slide3"));
 			});

@@ -1,8 +1,7 @@
 // Stands in for 2D Toolkit (tk2d): its platform switch, camera, camera anchor, sprites and sprite
-// animator. No sprite collection or animation assets exist: a sprite's collection holds placeholder
-// definitions (a name and a size the layout may give), and SetSprite adds one for an unknown name.
+// animator. No sprite collection or animation assets exist: SetSprite gives a sprite a definition that
+// holds only the name, and a sprite's untrimmed bounds have no size.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class tk2dSystem
@@ -74,49 +73,27 @@ public class tk2dCameraAnchor : MonoBehaviour
 public class tk2dSpriteDefinition
 {
 	public string name;
-	/// <summary>Untrimmed size in 2D Toolkit units.</summary>
-	public Vector2 size;
-}
-
-public class tk2dSpriteCollectionData
-{
-	public List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
-
-	/// <summary>The id of the named definition; a blank placeholder is added for a name not yet known.</summary>
-	public int GetSpriteIdByName(string name)
-	{
-		int id = spriteDefinitions.FindIndex(d => d.name == name);
-		if (id >= 0)
-			return id;
-		spriteDefinitions.Add(new tk2dSpriteDefinition { name = name });
-		return spriteDefinitions.Count - 1;
-	}
 }
 
 public class tk2dBaseSprite : MonoBehaviour
 {
 	public enum Anchor { LowerLeft, LowerCenter, LowerRight, MiddleLeft, MiddleCenter, MiddleRight, UpperLeft, UpperCenter, UpperRight }
 
-	public tk2dSpriteCollectionData Collection = new tk2dSpriteCollectionData();
-	public int spriteId;
 	public Color color = Color.white;
 
-	public tk2dSpriteDefinition CurrentSprite
-	{
-		get { return spriteId >= 0 && spriteId < Collection.spriteDefinitions.Count ? Collection.spriteDefinitions[spriteId] : null; }
-	}
+	/// <summary>The definition SetSprite last gave (null before the first).</summary>
+	public tk2dSpriteDefinition CurrentSprite { get; private set; }
 
 	public bool SetSprite(string spriteName)
 	{
-		spriteId = Collection.GetSpriteIdByName(spriteName);
+		CurrentSprite = new tk2dSpriteDefinition { name = spriteName };
 		return true;
 	}
 
-	/// <summary>Local bounds of the whole sprite, centred on the object.</summary>
+	/// <summary>Local bounds of the whole sprite, centred on the object: no size, as there is no image.</summary>
 	public Bounds GetUntrimmedBounds()
 	{
-		Vector2 s = CurrentSprite != null ? CurrentSprite.size : Vector2.zero;
-		return new Bounds(Vector3.zero, new Vector3(s.x, s.y, 0f));
+		return new Bounds(Vector3.zero, Vector3.zero);
 	}
 }
 
