@@ -6,7 +6,7 @@
 //
 // Settings (environment variables):
 //   PLAYER_DATA       Application.persistentDataPath (default: ~/.valnonor-player)
-//   PLAYER_SCREEN     the screen, WIDTHxHEIGHT or WIDTHxHEIGHT@DPI (default: 1024x768@132)
+//   PLAYER_SCREEN     the screen, WIDTHxHEIGHT (default: 1024x768)
 //   PLAYER_NETWORK    Application.internetReachability: none, carrier or wifi (default: wifi)
 //   PLAYER_SHOP_PATH  the shop server's folder or url, read by SB_Globals.SHOP_ASSETS_PATH (default: stubs/shop)
 // Application.dataPath is the repo's src/ folder, found above the program's folder or the current directory.
@@ -38,7 +38,7 @@ namespace Example
 {
 	public static class Player
 	{
-		private static bool _registered, _mouseHeld;
+		private static bool _registered;
 
 		public static void Main(string[] args)
 		{
@@ -59,7 +59,6 @@ namespace Example
 		public static string Reset()
 		{
 			EngineHost.Reset();
-			_mouseHeld = false;
 			string folder = Path.Combine(Path.GetTempPath(), "valnonor-player-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			Configure(folder);
@@ -106,13 +105,11 @@ namespace Example
 					case "down":
 					case "up":
 					case "move":
-						_mouseHeld = w[0] == "down" || w[0] == "move" && _mouseHeld;
-						EngineHost.SetMouse(Number(w[1]), Number(w[2]), _mouseHeld);
+						EngineHost.SetMouse(Number(w[1]), Number(w[2]), w[0] == "move" ? (bool?)null : w[0] == "down");
 						break;
 					case "touch":
 						List<Vector2> points = new List<Vector2>();
 						for (int i = 1; i + 1 < w.Length; i += 2) points.Add(new Vector2(Number(w[i]), Number(w[i + 1])));
-						_mouseHeld = points.Count > 0;
 						EngineHost.SetTouches(points.ToArray());
 						break;
 					case "key":
@@ -142,7 +139,7 @@ namespace Example
 				return true;
 			}
 			Frames(frames);
-			return !EngineHost.QuitRequested;
+			return true;
 		}
 
 		private static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -150,10 +147,9 @@ namespace Example
 		private static void Configure(string persistentDataPath)
 		{
 			string screen = Environment.GetEnvironmentVariable("PLAYER_SCREEN");
-			string[] parts = (string.IsNullOrEmpty(screen) ? "1024x768@132" : screen).Split('x', '@');
+			string[] parts = (string.IsNullOrEmpty(screen) ? "1024x768" : screen).Split('x');
 			Screen.width = int.Parse(parts[0]);
 			Screen.height = int.Parse(parts[1]);
-			Screen.dpi = parts.Length > 2 ? Number(parts[2]) : 132f;
 			switch (Environment.GetEnvironmentVariable("PLAYER_NETWORK"))
 			{
 				case "none": Application.internetReachability = NetworkReachability.NotReachable; break;

@@ -33,8 +33,6 @@ namespace UnityEngine
 			return this;
 		}
 
-		public bool HasState(string stateName) { return stateName != null && _states.ContainsKey(stateName); }
-
 		public StateEntry GetState(string stateName)
 		{
 			StateEntry entry;
@@ -74,14 +72,14 @@ namespace UnityEngine
 		/// </summary>
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			if (_controller != null && !_controller.HasState(stateName))
+			RuntimeAnimatorController.StateEntry entry = _controller != null ? _controller.GetState(stateName) : null;
+			if (_controller != null && entry == null)
 			{
 				Debug.LogWarning("Animator.GotoState: State could not be found (" + stateName + ") on " + name);
 				return;
 			}
 			if (stateName == _state && float.IsNegativeInfinity(normalizedTime)) return;
 			_state = stateName;
-			RuntimeAnimatorController.StateEntry entry = _controller != null ? _controller.GetState(stateName) : null;
 			_time = entry != null && !float.IsNegativeInfinity(normalizedTime) ? normalizedTime * entry.length : 0f;
 			_ended = false;
 		}

@@ -18,15 +18,13 @@ namespace UnityEngine
 	{
 		private float _volume = 1f;
 		public AudioClip clip;
-		public bool loop, mute;
-		public float pitch = 1f;
+		public bool loop;
 		/// <summary>Seconds into the clip while playing.</summary>
 		public float time;
 		public bool isPlaying { get; private set; }
 
 		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
 
-		/// <summary>A muted source plays silently: nothing is logged.</summary>
 		public void Play()
 		{
 			if (clip == null) return;
@@ -40,10 +38,7 @@ namespace UnityEngine
 			if (oneShot != null) Log(oneShot);
 		}
 
-		private void Log(AudioClip c)
-		{
-			if (!mute) Debug.Log("Audio: play " + c.name);
-		}
+		private static void Log(AudioClip c) { Debug.Log("Audio: play " + c.name); }
 
 		public void Stop()
 		{
@@ -55,7 +50,7 @@ namespace UnityEngine
 		internal override void EngineUpdate()
 		{
 			if (!isPlaying || clip == null) return;
-			time += Time.deltaTime * Mathf.Abs(pitch);
+			time += Time.deltaTime;
 			if (time < clip.length) return;
 			if (loop && clip.length > 0f) time %= clip.length;
 			else Stop();

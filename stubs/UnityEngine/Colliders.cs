@@ -4,8 +4,6 @@ namespace UnityEngine
 {
 	public abstract class Collider2D : Behaviour
 	{
-		public Vector2 offset;
-
 		public abstract Bounds bounds { get; }
 
 		public bool OverlapPoint(Vector2 point)
@@ -20,14 +18,13 @@ namespace UnityEngine
 	{
 		public Vector2 size = Vector2.one;
 
-		/// <summary>size and offset are local: both scale with the transform's lossyScale.</summary>
+		/// <summary>Centred on the transform; size is local: it scales with the transform's lossyScale.</summary>
 		public override Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				Vector3 centre = transform.position + new Vector3(offset.x * s.x, offset.y * s.y, 0f);
-				return new Bounds(centre, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0f));
+				return new Bounds(transform.position, new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0f));
 			}
 		}
 	}

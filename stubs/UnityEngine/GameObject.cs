@@ -15,14 +15,13 @@ namespace UnityEngine
 		private string _tag = "Untagged";
 		public int layer;
 
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			template = EngineHost.MakingTemplate;
 			transform = new Transform { gameObject = this };
 			this.components.Add(transform);
 			EngineHost.AddRoot(this);
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		// A bare copy of src's own state, for Instantiate to fill in.

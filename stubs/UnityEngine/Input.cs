@@ -36,10 +36,11 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return _touches[index]; }
 
-		internal static void SetMouse(Vector3 position, bool held)
+		/// <summary>held null keeps the button as it was (pressed by SetMouse or by a finger).</summary>
+		internal static void SetMouse(Vector3 position, bool? held)
 		{
 			_nextMouse = position;
-			_nextHeld = held;
+			_nextHeld = held ?? _nextHeld;
 		}
 
 		internal static void SetTouches(Vector2[] points)

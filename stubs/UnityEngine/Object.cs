@@ -63,17 +63,17 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> found = new List<T>();
-			foreach (GameObject go in EngineHost.SceneObjects(false))
-				foreach (Component c in go.components)
-					if (c is T) found.Add((T)(object)c);
+			foreach (GameObject go in EngineHost.SceneObjects(false)) found.AddRange(go.GetComponents<T>());
 			return found.ToArray();
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null, null, false); }
-		public static Object Instantiate(Object original) { return Clone(original, null, null, null, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation, null, true); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+		public static Object Instantiate(Object original) { return Clone(original, null); }
+		/// <summary>Nothing is rotated: rotation is ignored.</summary>
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position); }
 
-		private static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool placed)
+		/// <summary>The clone is a scene root at position, or where the original is when none is given.</summary>
+		private static Object Clone(Object original, Vector3? position)
 		{
 			if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			Component comp = original as Component;
@@ -89,14 +89,8 @@ namespace UnityEngine
 			GameObject clone = CloneTree(source, map, pairs);
 			for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], map);
 			clone.name = source.name + "(Clone)";
-			Transform t = clone.transform, st = source.transform;
-			if (parent != null) t.SetParent(parent, false);
-			else
-			{
-				EngineHost.AddRoot(clone);
-				if (!placed) { t.position = st.position; t.rotation = st.rotation; }
-			}
-			if (placed) { t.position = position.Value; t.rotation = rotation.Value; }
+			EngineHost.AddRoot(clone);
+			clone.transform.position = position ?? source.transform.position;
 			EngineHost.AwakeTree(clone);
 			return comp != null ? (Object)map[comp] : clone;
 		}

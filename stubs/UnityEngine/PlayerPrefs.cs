@@ -1,9 +1,8 @@
-// Stands in for UnityEngine.PlayerPrefs: int, float and string settings kept in PlayerPrefs.json under
+// Stands in for UnityEngine.PlayerPrefs: int and string settings kept in PlayerPrefs.json under
 // Application.persistentDataPath; read when first used (again when that folder changes), written on each change.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
-using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
@@ -12,11 +11,9 @@ namespace UnityEngine
 		private class Store
 		{
 			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
-		private static readonly JsonSerializerOptions _json = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
 		private static Store _store;
 		private static string _file;
 
@@ -28,7 +25,7 @@ namespace UnityEngine
 				if (_store == null || file != _file)
 				{
 					_file = file;
-					_store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file), _json) : new Store();
+					_store = File.Exists(file) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(file)) : new Store();
 				}
 				return _store;
 			}
@@ -36,7 +33,7 @@ namespace UnityEngine
 
 		public static int GetInt(string key, int defaultValue = 0) { int v; return Data.Ints.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return Data.Strings.TryGetValue(key, out v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key); }
+		public static bool HasKey(string key) { return Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key); }
 
 		public static void SetInt(string key, int value) { Remove(key); Data.Ints[key] = value; Save(); }
 		public static void SetString(string key, string value) { Remove(key); Data.Strings[key] = value; Save(); }
@@ -46,13 +43,12 @@ namespace UnityEngine
 			Store data = Data;
 			string dir = Path.GetDirectoryName(_file);
 			if (dir.Length > 0) Directory.CreateDirectory(dir);
-			File.WriteAllText(_file, JsonSerializer.Serialize(data, _json));
+			File.WriteAllText(_file, JsonSerializer.Serialize(data));
 		}
 
 		private static void Remove(string key)
 		{
 			Data.Ints.Remove(key);
-			Data.Floats.Remove(key);
 			Data.Strings.Remove(key);
 		}
 

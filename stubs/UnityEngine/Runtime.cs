@@ -18,8 +18,6 @@ namespace UnityEngine
 		public static bool Building;
 		/// <summary>Every line printed (Debug and the player) since the last Reset.</summary>
 		public static readonly List<string> Log = new List<string>();
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested { get; internal set; }
 
 		private static readonly List<GameObject> _roots = new List<GameObject>();
 		private static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
@@ -138,7 +136,7 @@ namespace UnityEngine
 			Coroutines.Clear();
 			_hovered = _pressed = null;
 			_templateDepth = 0;
-			Building = QuitRequested = false;
+			Building = false;
 			pendingLevel = null;
 			Application.loadedLevelName = string.Empty;
 			Time.Reset();
@@ -147,8 +145,8 @@ namespace UnityEngine
 			lock (Log) Log.Clear();
 		}
 
-		/// <summary>The mouse as the player sets it; applied at the start of the next frame.</summary>
-		public static void SetMouse(float x, float y, bool held) { Input.SetMouse(new Vector3(x, y, 0f), held); }
+		/// <summary>The mouse as the player sets it (held null: the button as it was); applied at the start of the next frame.</summary>
+		public static void SetMouse(float x, float y, bool? held) { Input.SetMouse(new Vector3(x, y, 0f), held); }
 
 		/// <summary>The fingers down (none: all lifted); the first also drives the mouse, as on a device.</summary>
 		public static void SetTouches(params Vector2[] points) { Input.SetTouches(points); }
@@ -277,9 +275,10 @@ namespace UnityEngine
 				obj.destroyed = true;
 				return;
 			}
+			List<GameObject> tree = go != null ? Tree(go, true) : null;
 			List<Component> doomed = new List<Component>();
 			if (go != null)
-				foreach (GameObject g in Tree(go, true)) doomed.AddRange(g.components);
+				foreach (GameObject g in tree) doomed.AddRange(g.components);
 			else doomed.Add(comp);
 			foreach (Component c in doomed)
 			{
@@ -303,7 +302,7 @@ namespace UnityEngine
 				return;
 			}
 			go.transform.Detach();
-			foreach (GameObject g in Tree(go, true)) g.destroyed = true;
+			foreach (GameObject g in tree) g.destroyed = true;
 		}
 
 		// ---- messages -----------------------------------------------------------------------------------------

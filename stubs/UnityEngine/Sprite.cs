@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Sprite: a rectangle of a Texture2D with a pivot and a pixels-per-unit scale.
+// Stands in for UnityEngine.Sprite: it keeps the Texture2D it was made from (Create checks the rect).
 namespace UnityEngine
 {
 	public enum SpriteMeshType { FullRect = 0, Tight = 1 }
@@ -6,22 +6,8 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		/// <summary>In pixels from the rect's bottom-left corner, as Unity reports it.</summary>
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
-		/// <summary>Local bounds in world units, centred on the pivot.</summary>
-		public Bounds bounds
-		{
-			get
-			{
-				Vector2 size = rect.size / pixelsPerUnit;
-				return new Bounds((rect.size * 0.5f - pivot) / pixelsPerUnit, size);
-			}
-		}
-
-		/// <summary>pivot is normalised (0.5, 0.5 = centre); a rect outside the texture gives null, as in Unity.</summary>
+		/// <summary>A rect outside the texture, or a pixelsPerUnit not above 0, gives null, as in Unity; only the texture is kept.</summary>
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0,
 			SpriteMeshType meshType = SpriteMeshType.Tight)
 		{
@@ -30,7 +16,7 @@ namespace UnityEngine
 				Debug.LogError("Could not create sprite (" + rect + ") from texture " + (texture == null ? "null" : texture.width + "x" + texture.height));
 				return null;
 			}
-			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { texture = texture };
 		}
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 	{
 		private Color32[] _pixels;
 		private TextureFormat _format;
-		private bool _readable = true;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
@@ -40,11 +39,6 @@ namespace UnityEngine
 
 		private bool HasAlpha { get { return _format != TextureFormat.RGB24; } }
 
-		private void CheckReadable()
-		{
-			if (!_readable) throw new InvalidOperationException("Texture '" + name + "' is not readable");
-		}
-
 		private Color32 Store(Color32 c)
 		{
 			if (!HasAlpha) c.a = 255;
@@ -60,7 +54,6 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y)
 		{
-			CheckReadable();
 			if (_width == 0 || _height == 0) return Color.clear;
 			return _pixels[Wrap(y, _height) * _width + Wrap(x, _width)];
 		}
@@ -68,54 +61,44 @@ namespace UnityEngine
 		/// <summary>Outside the texture nothing is written.</summary>
 		public void SetPixel(int x, int y, Color color)
 		{
-			CheckReadable();
 			if (x < 0 || y < 0 || x >= _width || y >= _height) return;
 			_pixels[y * _width + x] = Store(color);
 		}
 
 		public Color[] GetPixels()
 		{
-			CheckReadable();
 			return Array.ConvertAll(_pixels, c => (Color)c);
 		}
 
 		public void SetPixels(Color[] colors)
 		{
-			CheckReadable();
 			if (colors == null || colors.Length < _pixels.Length) throw new ArgumentException("SetPixels: array size mismatch");
 			for (int i = 0; i < _pixels.Length; i++) _pixels[i] = Store(colors[i]);
 		}
 
 		public Color32[] GetPixels32()
 		{
-			CheckReadable();
 			return (Color32[])_pixels.Clone();
 		}
 
 		public void SetPixels32(Color32[] colors)
 		{
-			CheckReadable();
 			if (colors == null || colors.Length < _pixels.Length) throw new ArgumentException("SetPixels32: array size mismatch");
 			for (int i = 0; i < _pixels.Length; i++) _pixels[i] = Store(colors[i]);
 		}
 
-		/// <summary>Nothing is uploaded anywhere; makeNoLongerReadable drops CPU access, as in Unity.</summary>
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
-		{
-			CheckReadable();
-			if (makeNoLongerReadable) _readable = false;
-		}
+		/// <summary>Nothing is uploaded anywhere.</summary>
+		public void Apply() { }
 
 		/// <summary>Like Unity, the contents are undefined (here: cleared) after a resize.</summary>
 		public bool Resize(int width, int height)
 		{
-			CheckReadable();
 			Allocate(width, height, _format);
 			return true;
 		}
 
 		/// <summary>Decodes PNG/JPG bytes; the texture takes the image's size (PNG: ARGB32, JPG: RGB24).</summary>
-		public bool LoadImage(byte[] data, bool markNonReadable = false)
+		public bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length == 0) return false;
 			StbImageSharp.ImageResult img;
@@ -136,7 +119,6 @@ namespace UnityEngine
 				for (int x = 0; x < _width; x++, src += 4)
 					_pixels[y * _width + x] = Store(new Color32(d[src], d[src + 1], d[src + 2], d[src + 3]));
 			}
-			_readable = !markNonReadable;
 			return true;
 		}
 
@@ -163,7 +145,6 @@ namespace UnityEngine
 
 		private byte[] TopDownBytes(int comps)
 		{
-			CheckReadable();
 			byte[] d = new byte[_width * _height * comps];
 			int o = 0;
 			for (int y = _height - 1; y >= 0; y--)
@@ -183,7 +164,6 @@ namespace UnityEngine
 		/// </summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
-			CheckReadable();
 			RenderTexture target = RenderTexture.active;
 			int tw = target != null ? target.width : Screen.width, th = target != null ? target.height : Screen.height;
 			Color32 blank = target != null ? new Color32(0, 0, 0, 0) : new Color32(0, 0, 0, 255);

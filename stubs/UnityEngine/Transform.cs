@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Transform and RectTransform: the scene tree (parent, ordered children, "a/b" paths),
-// position and scale through the parents; rotation is a stored value (world rotation adds up the parents'
-// Euler angles: no rotation maths is applied to positions).
+// position and scale through the parents; no rotation.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,7 +12,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
 
 		public Transform parent
 		{
@@ -33,12 +31,6 @@ namespace UnityEngine
 
 		public Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 
-		public Quaternion rotation
-		{
-			get { return _parent == null ? localRotation : Quaternion.Euler(_parent.rotation.eulerAngles + localRotation.eulerAngles); }
-			set { localRotation = _parent == null ? value : Quaternion.Euler(value.eulerAngles - _parent.rotation.eulerAngles); }
-		}
-
 		private static Vector3 Divide(Vector3 v, Vector3 s)
 		{
 			return new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
@@ -49,7 +41,6 @@ namespace UnityEngine
 		{
 			if (p == _parent) return;
 			Vector3 pos = position, scale = lossyScale;
-			Quaternion rot = rotation;
 			bool wasActive = gameObject.activeInHierarchy;
 			Detach();
 			if (p != null) Attach(p);
@@ -58,7 +49,6 @@ namespace UnityEngine
 			{
 				position = pos;
 				localScale = _parent == null ? scale : Divide(scale, _parent.lossyScale);
-				rotation = rot;
 			}
 			if (wasActive != gameObject.activeInHierarchy) EngineHost.ActiveChanged(gameObject);
 		}
@@ -107,7 +97,6 @@ namespace UnityEngine
 		internal void CopyLocal(Transform src)
 		{
 			localPosition = src.localPosition;
-			localRotation = src.localRotation;
 			localScale = src.localScale;
 		}
 

@@ -1,17 +1,7 @@
-// Stands in for UnityEngine.UI (Graphic, Image, Text, LayoutElement, the layout groups,
-// ContentSizeFitter, ScrollRect) and UnityEngine.RectOffset. Nothing is drawn; the layout groups place their
-// children and the scroll rect moves its content, once a frame, so positions are as Unity's would be.
+// Stands in for UnityEngine.UI (Graphic, Image, Text, LayoutElement, the layout groups, ContentSizeFitter,
+// ScrollRect). Nothing is drawn; the layout groups place their children and the scroll rect pulls its content
+// back into view, once a frame, so positions are as Unity's would be.
 using System.Collections.Generic;
-
-namespace UnityEngine
-{
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
-	}
-}
 
 namespace UnityEngine.UI
 {
@@ -21,12 +11,10 @@ namespace UnityEngine.UI
 		private Material _material;
 		public Color color = Color.white;
 
-
-		/// <summary>The default UI material unless one is set (its mainTexture stays null, as in Unity).</summary>
-		public virtual Material material
+		/// <summary>The default UI material (its mainTexture stays null, as in Unity).</summary>
+		public Material material
 		{
 			get { return _material ?? (_material = new Material("Default UI Material")); }
-			set { _material = value; }
 		}
 	}
 
@@ -40,42 +28,28 @@ namespace UnityEngine.UI
 		public string text = string.Empty;
 	}
 
+	/// <summary>Asked for by the menu items' scripts; the layout groups take each child at its own size.</summary>
 	[RequireComponent(typeof(RectTransform))]
 	public class LayoutElement : MonoBehaviour
 	{
-		public bool ignoreLayout;
-		public float preferredWidth = -1f, preferredHeight = -1f;
 	}
 
 	/// <summary>
-	/// Places the active children (not ignoring layout) from the top-left corner of this rect, inside padding; a
-	/// child's size is its LayoutElement's preferred size where set, else its own. A ContentSizeFitter on the same
-	/// object first sizes this rect to the children's total.
+	/// Places the active children at their own size from the top-left corner of this rect. A ContentSizeFitter on
+	/// the same object first sizes this rect to the children's total.
 	/// </summary>
 	[RequireComponent(typeof(RectTransform))]
 	public abstract class LayoutGroup : MonoBehaviour
 	{
-		public RectOffset padding = new RectOffset();
-
 		protected List<RectTransform> Children()
 		{
 			List<RectTransform> list = new List<RectTransform>();
 			foreach (Transform t in transform)
 			{
 				RectTransform rt = t as RectTransform;
-				LayoutElement le = t.GetComponent<LayoutElement>();
-				if (rt != null && t.gameObject.activeSelf && (le == null || !le.enabled || !le.ignoreLayout)) list.Add(rt);
+				if (rt != null && t.gameObject.activeSelf) list.Add(rt);
 			}
 			return list;
-		}
-
-		protected static Vector2 SizeOf(RectTransform rt)
-		{
-			LayoutElement le = rt.GetComponent<LayoutElement>();
-			Vector2 s = rt.sizeDelta;
-			if (le != null && le.enabled && le.preferredWidth >= 0f) s.x = le.preferredWidth;
-			if (le != null && le.enabled && le.preferredHeight >= 0f) s.y = le.preferredHeight;
-			return s;
 		}
 
 		/// <summary>Puts child's top-left corner at (left, top) of this rect's local space.</summary>
@@ -86,7 +60,7 @@ namespace UnityEngine.UI
 			child.anchoredPosition = new Vector2(r.xMin + left + child.pivot.x * size.x, r.yMax - top - (1f - child.pivot.y) * size.y);
 		}
 
-		/// <summary>The size the children need, padding included.</summary>
+		/// <summary>The size the children need.</summary>
 		public abstract Vector2 PreferredSize(List<RectTransform> children);
 		protected abstract void Arrange(List<RectTransform> children);
 
@@ -106,72 +80,59 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	/// <summary>Children in a row, left to right, side by side.</summary>
+	public class HorizontalLayoutGroup : LayoutGroup
 	{
-		public float spacing;
-		protected abstract bool Vertical { get; }
-
 		public override Vector2 PreferredSize(List<RectTransform> children)
 		{
-			float along = 0f, across = 0f;
+			float width = 0f, height = 0f;
 			foreach (RectTransform c in children)
 			{
-				Vector2 s = SizeOf(c);
-				along += Vertical ? s.y : s.x;
-				across = Mathf.Max(across, Vertical ? s.x : s.y);
+				width += c.sizeDelta.x;
+				height = Mathf.Max(height, c.sizeDelta.y);
 			}
-			along += Mathf.Max(0, children.Count - 1) * spacing;
-			return Vertical ? new Vector2(across + padding.horizontal, along + padding.vertical) : new Vector2(along + padding.horizontal, across + padding.vertical);
+			return new Vector2(width, height);
 		}
 
 		protected override void Arrange(List<RectTransform> children)
 		{
-			float pos = Vertical ? padding.top : padding.left;
+			float left = 0f;
 			foreach (RectTransform c in children)
 			{
-				Vector2 s = SizeOf(c);
-				if (Vertical) Place(c, s, padding.left, pos);
-				else Place(c, s, pos, padding.top);
-				pos += (Vertical ? s.y : s.x) + spacing;
+				Place(c, c.sizeDelta, left, 0f);
+				left += c.sizeDelta.x;
 			}
 		}
 	}
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-	{
-		protected override bool Vertical { get { return false; } }
-	}
-
-	/// <summary>Cells fill rows left to right, top to bottom.</summary>
+	/// <summary>Cells fill rows left to right, top to bottom; Flexible fits as many columns as the width takes.</summary>
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
+		public enum Constraint { Flexible = 0, FixedColumnCount = 1 }
 		public Vector2 cellSize = new Vector2(100f, 100f);
 		public Vector2 spacing;
 		public Constraint constraint = Constraint.Flexible;
 		public int constraintCount = 2;
 
-		private int Columns(int count)
+		private int Columns()
 		{
 			if (constraint == Constraint.FixedColumnCount) return Mathf.Max(1, constraintCount);
-			if (constraint == Constraint.FixedRowCount) return Mathf.Max(1, Mathf.CeilToInt(count / (float)Mathf.Max(1, constraintCount)));
-			float width = ((RectTransform)transform).sizeDelta.x - padding.horizontal + spacing.x;
+			float width = ((RectTransform)transform).sizeDelta.x + spacing.x;
 			return Mathf.Max(1, Mathf.FloorToInt(width / (cellSize.x + spacing.x)));
 		}
 
 		public override Vector2 PreferredSize(List<RectTransform> children)
 		{
-			int cols = Columns(children.Count), rows = Mathf.CeilToInt(children.Count / (float)cols);
+			int cols = Columns(), rows = Mathf.CeilToInt(children.Count / (float)cols);
 			cols = Mathf.Min(cols, children.Count);
-			return new Vector2(cols * cellSize.x + Mathf.Max(0, cols - 1) * spacing.x + padding.horizontal,
-				rows * cellSize.y + Mathf.Max(0, rows - 1) * spacing.y + padding.vertical);
+			return new Vector2(cols * cellSize.x + Mathf.Max(0, cols - 1) * spacing.x, rows * cellSize.y + Mathf.Max(0, rows - 1) * spacing.y);
 		}
 
 		protected override void Arrange(List<RectTransform> children)
 		{
-			int cols = Columns(children.Count);
+			int cols = Columns();
 			for (int i = 0; i < children.Count; i++)
-				Place(children[i], cellSize, padding.left + (i % cols) * (cellSize.x + spacing.x), padding.top + (i / cols) * (cellSize.y + spacing.y));
+				Place(children[i], cellSize, (i % cols) * (cellSize.x + spacing.x), (i / cols) * (cellSize.y + spacing.y));
 		}
 	}
 
@@ -184,19 +145,16 @@ namespace UnityEngine.UI
 
 	/// <summary>
 	/// Scrolls content (a RectTransform moved inside viewport, or inside this rect when no viewport is set). A normalised
-	/// position of 0 shows content's left/bottom edge, 1 its right/top edge. Once a frame, as Unity's LateUpdate:
-	/// velocity (units per second) moves the content, slowing by decelerationRate, and content past the view's edges
-	/// is brought back (at once when Clamped, over about elasticity seconds when Elastic).
+	/// position of 0 shows content's left/bottom edge, 1 its right/top edge. Once a frame, as Unity's LateUpdate, content
+	/// past the view's edges along an axis that scrolls is brought back over about Elasticity seconds (Unity's default
+	/// Elastic movement; nothing here flings the content, so it has no velocity).
 	/// </summary>
 	[RequireComponent(typeof(RectTransform))]
 	public class ScrollRect : MonoBehaviour
 	{
-		public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
 		public RectTransform content, viewport;
-		public bool horizontal = true, vertical = true, inertia = true;
-		public MovementType movementType = MovementType.Elastic;
-		public float elasticity = 0.1f, decelerationRate = 0.135f;
-		public Vector2 velocity;
+		public bool horizontal = true, vertical = true;
+		private const float Elasticity = 0.1f;
 
 		private RectTransform View { get { return viewport != null ? viewport : (RectTransform)transform; } }
 
@@ -256,22 +214,11 @@ namespace UnityEngine.UI
 		internal override void EngineUpdate()
 		{
 			if (content == null) return;
-			float dt = Time.deltaTime;
-			if (!inertia) velocity = Vector2.zero;
 			for (int axis = 0; axis < 2; axis++)
 			{
-				bool scrolls = axis == 0 ? horizontal : vertical;
-				float v = scrolls ? (axis == 0 ? velocity.x : velocity.y) : 0f;
-				Move(axis, v * dt);
-				v *= Mathf.Pow(decelerationRate, dt);
-				float off = !scrolls || movementType == MovementType.Unrestricted ? 0f : Offset(axis);
-				if (off != 0f)
-				{
-					Move(axis, movementType == MovementType.Clamped ? off : off * Mathf.Clamp01(dt / Mathf.Max(elasticity, 1E-05f)));
-					v = 0f;
-				}
-				if (Mathf.Abs(v) < 1f) v = 0f;
-				if (axis == 0) velocity.x = v; else velocity.y = v;
+				if (!(axis == 0 ? horizontal : vertical)) continue;
+				float off = Offset(axis);
+				if (off != 0f) Move(axis, off * Mathf.Clamp01(Time.deltaTime / Elasticity));
 			}
 		}
 	}
