@@ -1,6 +1,7 @@
 // The player: does for this project what the Unity player does. It sets up the device (Screen, Application's
-// folders and network state), loads the first scene (the command line's, default MainApp), then reads commands
-// from stdin, one a line, running frames after each, until EOF or "quit". Every Debug line goes to stdout.
+// platform (Android), folders and network state), loads the first scene (the command line's, default MainApp), then
+// reads commands from stdin, one a line, running frames after each, until EOF or "quit". Every Debug line goes to
+// stdout.
 //
 //   dotnet run --project example -- [SCENE]
 //
@@ -156,6 +157,7 @@ namespace Example
 				case "carrier": Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork; break;
 				default: Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; break;
 			}
+			Application.platform = RuntimePlatform.Android;
 			Application.dataPath = FindSrc().Replace('\\', '/');
 			Application.persistentDataPath = Path.GetFullPath(persistentDataPath).Replace('\\', '/');
 			Directory.CreateDirectory(Application.persistentDataPath);

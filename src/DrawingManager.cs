@@ -418,13 +418,14 @@ public class DrawingManager
     /// <summary>
     /// Due to a bug in WP8 miss-saving drawings, there may be empty folders
     /// </summary>
-    /// <returns>array containing the viable folders</returns>
+    /// <returns>array containing the viable creation folders</returns>
     public ArrayList SanitizeFolders()
     {
         ArrayList arr = new ArrayList();
         string[] drawingFolders = DrawingsContentFolders;        
 
-        foreach (string folder in drawingFolders)
+        foreach (string imageFolder in drawingFolders)
+        foreach (string folder in Directory.GetDirectories(imageFolder))
         {
             ArrayList pngs = GetDrawingPNGs(folder);
             if (pngs.Count > 0)
@@ -433,7 +434,7 @@ public class DrawingManager
             }
             else
             {                
-                // Any image folder holding no PNG directly inside it is deleted recursively,
+                // A creation folder (drawings/imageId/creationId) holding no PNG is deleted
                 // together with its contents.
                 Directory.Delete(folder, true);
             }

@@ -65,12 +65,13 @@ public class MelmeVioColouringPackManager
 		// if the bundle version has been updated, force the default pack install again
 		if(!DefaultPackInstalled() || MelmeVioColouringPackVersionChecker.HasPackVersionChanged())
 		{
-			//url of the pre-bundled default pack
-			// works in device but not in the editor
-			string url = Application.streamingAssetsPath + DEFAULT_PACK_LOCATION;
+			//url of the pre-bundled default pack, read as a file in the editor and off Android
+			string url = "file://" + Application.streamingAssetsPath + DEFAULT_PACK_LOCATION;
 			
-			// hard-coded
-			url = "jar:file://" + Application.dataPath + "!/assets/Packs/default_pack/default_pack_2x.zip";
+			// hard-coded for Android, where the streaming assets sit inside the apk
+			if(Application.platform == RuntimePlatform.Android) {
+				url = "jar:file://" + Application.dataPath + "!/assets/Packs/default_pack/default_pack_2x.zip";
+			}
 			
 			//unzip the image to the downloads folder
 			monobehaviour.StartCoroutine(DoUnzipDefaultPack(url));

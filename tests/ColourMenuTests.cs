@@ -62,6 +62,15 @@ namespace Tests
 			Run("frames 5");
 			Assert.False(Menu.IsShowing);
 			Assert.Single(History.History);
+
+			// Away from the world's origin the pages still swipe and snap to the menu's centre.
+			SwipeMenu swipe = Find("ColourMenu/SwipeMenu").GetComponent<SwipeMenu>();
+			Menu.transform.position += new Vector3(100f, 0f, 0f);
+			swipe.ResetToPage(0);
+			OpenMenu();
+			Swipe(250f, -150f);
+			Assert.Equal("Pastels", Title);
+			Assert.Equal(new Vector3(100f, 40f, 0f), swipe.CurrentPage.transform.position);
 			Assert.False(Logged("Exception"));
 		}
 
@@ -118,6 +127,16 @@ namespace Tests
 			Assert.Same(items[30], rebuilt.GetMenuItemAt(29));
 			Assert.Equal(0, menu.GetCurrentPageNumber());
 			Assert.Equal("Rainbow", Title);
+
+			// The only item on the set's last page goes while that page shows: the set's one page is left showing.
+			menu.OnPageSetChanged = null;	// set 10 has no palette title
+			SwipeMenuItem last = Object.Instantiate(menu.transform.Find("SwipeMenuItem").gameObject).GetComponent<SwipeMenuItem>();
+			menu.AddPageSet(new ArrayList { last }, new Vector2(6, 5), new Vector2(45, 45), 10);
+			menu.ResetToPage(5);
+			menu.DeleteItem(last);
+			Run("frames 1");
+			Assert.Equal(5, pages.childCount);
+			Assert.Equal(4, menu.GetCurrentPageNumber());
 		}
 	}
 }

@@ -196,6 +196,9 @@ namespace Tests
 			Tap(106, 150);
 			Leave();
 			string folder = Assert.Single(Creations());
+			Directory.CreateDirectory(Path.GetDirectoryName(folder) + "/0");
+			Assert.Equal(new[] { folder }, DrawingManager.instance.SanitizeFolders().ToArray());
+			Assert.Equal(new[] { folder }, Creations());
 			Open("colouringGameData", Creation(folder), "resetDrawing", "true");
 			Leave();
 			Assert.Empty(Creations());

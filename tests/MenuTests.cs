@@ -79,6 +79,13 @@ namespace Tests
 			packs = Open("ColouringMenuPacks");
 			Assert.All(packs, p => Assert.True(Shown(p)));
 			Assert.Equal(Data + "/assets/animals_pack/animals_pack.png", ImageFile(packs[1]));
+
+			// The selected tab is released as any button is, and stays; another tab opens its menu.
+			Run("press ColouringMenuPacks/BottomMenu/ui_packs_btn", "frames 10");
+			Assert.True(Logged("ButtonName=ui_packs_btn"));
+			Assert.Equal("ColouringMenuPacks", Application.loadedLevelName);
+			Run("press ColouringMenuPacks/BottomMenu/ui_creations_btn", "frames 10");
+			Assert.Equal("ColouringMenuMyCreations", Application.loadedLevelName);
 			Assert.False(Logged("Exception"));
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -264,15 +265,22 @@ namespace Tests
 			string[] open = { "press SB_MoreInfoScene/terms_btn", "frames 10" }, close = { "web uniwebview://close", "frames 10" };
 			Run(open);
 			Assert.Equal(1, Count("UniWebView: cache cleaned"));
-			Assert.True(DateTime.Parse(PlayerPrefs.GetString("WebviewExpiryDate")) > DateTime.Now.AddHours(23));
+			Assert.True(DateTime.Parse(PlayerPrefs.GetString("WebviewExpiryDate"), CultureInfo.InvariantCulture) > DateTime.Now.AddHours(23));
 			Run(close);
 			Run(open);
 			Assert.Equal(1, Count("UniWebView: cache cleaned"));
-			PlayerPrefs.SetString("WebviewExpiryDate", DateTime.Now.AddMinutes(-1).ToString());
+			PlayerPrefs.SetString("WebviewExpiryDate", DateTime.Now.AddMinutes(-1).ToString(CultureInfo.InvariantCulture));
 			Run(close);
 			Run(open);
 			Assert.Equal(2, Count("UniWebView: cache cleaned"));
 			Assert.Equal(2, Count("UniWebView: cookies cleaned"));
+
+			// A date written under another locale (day first) is read as due.
+			PlayerPrefs.SetString("WebviewExpiryDate", "13.12.2026 23:49:40");
+			Run(close);
+			Run(open);
+			Assert.Equal("WebViewGeneric", Application.loadedLevelName);
+			Assert.Equal(3, Count("UniWebView: cache cleaned"));
 		}
 
 		[Fact]

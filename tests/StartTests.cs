@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Example;
 using UnityEngine;
 using ValnoNor.Base;
@@ -59,6 +60,22 @@ namespace Tests
 			Assert.True(Logged("Player: no such scene 'Title'"));
 			Assert.Equal(true, SB_BaseScene.SCENE_CONFIG_OBJECT.GetValue("first"));
 			Assert.False(Logged("Exception"));
+		}
+
+		/// <summary>Off Android the default pack is read from the streaming assets folder.</summary>
+		[Fact]
+		public void DefaultPackInstallsFromStreamingAssetsOffAndroid()
+		{
+			ValnoNor.SB_Globals.CONFIG_XML.xml.ToString();
+			string zip = "/StreamingAssets/Packs/default_pack/default_pack_2x.zip";
+			Directory.CreateDirectory(Path.GetDirectoryName(Data + "/app" + zip));
+			File.Copy(Application.dataPath + "/assets/Packs/default_pack/default_pack_2x.zip", Data + "/app" + zip);
+			Application.dataPath = Data + "/app";
+			Application.platform = RuntimePlatform.IPhonePlayer;
+			Player.Start();
+			Run("frames 20");
+			Assert.True(MelmeVioColouringPackManager.instance.DefaultPackInstalled());
+			Assert.Equal("Splash", Application.loadedLevelName);
 		}
 
 		[Fact]

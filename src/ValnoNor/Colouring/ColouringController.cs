@@ -509,11 +509,7 @@ namespace ValnoNor.Colouring
     public string ImageFileName = string.Empty;
     public string ImageID = string.Empty;
 
-    /// <summary>
-    /// This declares a new method rather than overriding object.ToString, so string concatenation
-    /// and debugger displays do not use it.
-    /// </summary>
-    public string ToString()
+    public override string ToString()
     {
       string str = "CreationID: " + CreationID;
       str += ", CreationFolder: " + CreationFolder;

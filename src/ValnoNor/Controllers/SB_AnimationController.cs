@@ -44,8 +44,7 @@ namespace ValnoNor.Controllers
 		}
 
 		/// <summary>
-		/// layerIndex is normalised to 0 but not passed on, so every call plays the state on the
-		/// Animator's default layer.
+		/// layerIndex -1 is normalised to the Animator's default layer, 0.
 		/// </summary>
 		public virtual void PlayAnimation(string stateName, int layerIndex = -1)
 		{
@@ -53,7 +52,7 @@ namespace ValnoNor.Controllers
 			{
 				layerIndex = 0;
 			}
-			_animator.Play(stateName);
+			_animator.Play(stateName, layerIndex);
 		}
 
 		public void AnimatorStateError(string stateName)

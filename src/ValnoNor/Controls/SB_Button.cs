@@ -167,11 +167,11 @@ namespace ValnoNor.Controls
 		{
 			get
 			{
-				if ((bool)base.transform.Find("label").gameObject)
+				if ((bool)base.transform.Find("label"))
 				{
 					return base.transform.Find("label").gameObject;
 				}
-				return base.transform.Find("label").gameObject;
+				return null;
 			}
 		}
 
@@ -412,8 +412,8 @@ namespace ValnoNor.Controls
 					ShowSprite(clicked);
 					_animationController.PlayAnimation("Press");
 					PlaySound(clickedSoundId);
-					_isPressed = true;
 				}
+				_isPressed = true;
 				if (isDraggable && !_dragging)
 				{
 					_distance = Vector3.Distance(base.transform.position, Camera.main.transform.position);
@@ -432,20 +432,20 @@ namespace ValnoNor.Controls
 		}
 
 		/// <summary>
-		/// Ignored unless a press was recorded here, so leaving the button while held (which clears
-		/// _isPressed) cancels the release.
+		/// Ignored unless a press was recorded here or a drag is running, so leaving the button
+		/// while held (which clears _isPressed) cancels the release of a button that is not dragged.
 		/// </summary>
 		private void OnMouseUp()
 		{
-			if (isActive && _isPressed)
+			if (isActive && (_isPressed || _dragging))
 			{
 				if (!_selected)
 				{
 					ShowSprite(hover);
 					_animationController.PlayAnimation("Release");
 					PlaySound(upSoundId);
-					_isPressed = false;
 				}
+				_isPressed = false;
 				if (isDraggable && _dragging)
 				{
 					_dragging = false;

@@ -39,8 +39,7 @@ namespace ValnoNor.Popups {
 			base.Init();
 			
 			SB_ProfileVO profileVO = SB_UserProfileManager.instance.CurrentProfile;
-			// This line reads avatarId before the null check below, so a null profile throws here.
-			print( "init delete: " + profileVO.avatarId );
+			print( "init delete: " + ( profileVO != null ? profileVO.avatarId : null ) );
 
 			if( profileVO != null ) {
 				// A "custom" avatar uses the stored picture texture; any other non-empty id names

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using ValnoNor.Base;
 using ValnoNor.Sound;
 using ValnoNor.Utils;
@@ -171,7 +172,7 @@ namespace ValnoNor.Scenes {
 		
 		/// <summary>
 		/// The cache and cookies are cleared at most once per day, with the next expiry kept in
-		/// PlayerPrefs as a local-time string.
+		/// PlayerPrefs as a local-time string in the invariant culture.
 		/// </summary>
 		private void CacheClearCheck() {
 			// read from prefs, get string, if empty reset to 24 hours ago.
@@ -186,9 +187,9 @@ namespace ValnoNor.Scenes {
 			// clears.
 			DateTime expiryTime = nowTime.AddDays( -1 );  // set it 24 hours ago as default.
 			if( expiryString.Length > 0 ) {
-				// The string is written by DateTime.ToString() and read by DateTime.Parse, both
-				// using the current culture; a culture change between runs can make Parse throw.
-				expiryTime = DateTime.Parse( expiryString );
+				// A string that does not read (one written in another culture by an earlier
+				// version) gives DateTime.MinValue, so the cache is cleared and the date rewritten.
+				DateTime.TryParse( expiryString, CultureInfo.InvariantCulture, DateTimeStyles.None, out expiryTime );
 			}
 			
 			if( nowTime > expiryTime ) {
@@ -199,7 +200,7 @@ namespace ValnoNor.Scenes {
 				// until after that time.
 				expiryTime = nowTime.AddDays( 1 );
 				// write
-				PlayerPrefs.SetString( WEBVEW_EXPIRY_KEY, expiryTime.ToString() );
+				PlayerPrefs.SetString( WEBVEW_EXPIRY_KEY, expiryTime.ToString( CultureInfo.InvariantCulture ) );
 			}
 		}
 		

@@ -339,8 +339,9 @@ namespace ValnoNor.UI.SwipeMenu
 						AddPageSet (prevItems, grid, gaps, pageSetID);
 
 						// This restores the page number from before the rebuild, because
-						// AddPageSet resets the menu to page 0.
-						ResetToPage (pnum);
+						// AddPageSet resets the menu to page 0; a set rebuilt with a page
+						// fewer may end before it.
+						ResetToPage (Mathf.Min (pnum, _pages.Count - 1));
 
 
 						ShowArrows ();
@@ -829,7 +830,8 @@ namespace ValnoNor.UI.SwipeMenu
 
 				/// <summary>
 				/// Applies the same x shift to the current page and its two neighbours, so the gaps
-				/// between them stay at one screen width.
+				/// between them stay at one screen width. Positions are in the world, as ResetToPage
+				/// sets them, with ypos taken from the centre.
 				/// </summary>
 				private void SetPagePosition (float xpos, float ypos = 0)
 				{
@@ -837,18 +839,18 @@ namespace ValnoNor.UI.SwipeMenu
 						GameObject mainobj = ((SwipeMenuPage)_pages [_currentPage]).gameObject;
 						float xdiff = xpos - mainobj.transform.position.x;
 
-						mainobj.transform.localPosition = new Vector2 (mainobj.transform.position.x + xdiff, ypos);
+						mainobj.transform.position = new Vector2 (mainobj.transform.position.x + xdiff, _centre.y + ypos);
 
 						if (_currentPage > 0) {
 								GameObject prevobj = ((SwipeMenuPage)_pages [(_currentPage - 1)]).gameObject;
-								prevobj.transform.localPosition = new Vector2 (prevobj.transform.position.x + xdiff, ypos);
+								prevobj.transform.position = new Vector2 (prevobj.transform.position.x + xdiff, _centre.y + ypos);
 						}
 
 
 
 						if ((_currentPage + 1) < _pages.Count) {
 								GameObject nextobj = ((SwipeMenuPage)_pages [(_currentPage + 1)]).gameObject;
-								nextobj.transform.localPosition = new Vector2 (nextobj.transform.position.x + xdiff, ypos);
+								nextobj.transform.position = new Vector2 (nextobj.transform.position.x + xdiff, _centre.y + ypos);
 						}
 
 
