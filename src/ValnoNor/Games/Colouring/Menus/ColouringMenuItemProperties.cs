@@ -20,7 +20,7 @@ namespace ValnoNor.Games.Colouring.Menus {
         public bool itemUnlocked;
         public bool isSBDrawing = false;
 
-        public string ToString() {
+        public override string ToString() {
             string s = "creationId: " + creationId;
             s+=", creationFolder: "+creationFolder;
             s+=", id: "+id;
