@@ -66,11 +66,11 @@ namespace Tests
 		[Fact]
 		public void DefaultPackInstallsFromStreamingAssetsOffAndroid()
 		{
-			ValnoNor.SB_Globals.CONFIG_XML.xml.ToString();
-			string zip = "/StreamingAssets/Packs/default_pack/default_pack_2x.zip";
-			Directory.CreateDirectory(Path.GetDirectoryName(Data + "/app" + zip));
-			File.Copy(Application.dataPath + "/assets/Packs/default_pack/default_pack_2x.zip", Data + "/app" + zip);
-			Application.dataPath = Data + "/app";
+			ValnoNor.SB_Globals.CONFIG_XML.xml.ToString();	// config is read from src/ before the app folder moves
+			string zip = "/Packs/default_pack/default_pack_2x.zip", app = Data + "/app";
+			Directory.CreateDirectory(Path.GetDirectoryName(app + "/StreamingAssets" + zip));
+			File.Copy(Application.dataPath + "/assets" + zip, app + "/StreamingAssets" + zip);
+			Application.dataPath = app;
 			Application.platform = RuntimePlatform.IPhonePlayer;
 			Player.Start();
 			Run("frames 20");
