@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 10: build settings, the game camera's zoom and blur, screen grabs and the web view's sizes.</summary>
+	/// <summary>Build settings, the game camera's zoom and blur, screen grabs and the web view's sizes.</summary>
 	public class CameraTests : PlayerTest
 	{
 		private static void Screen(int width, int height)

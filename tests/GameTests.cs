@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 9: the game framework, through the player's example game.</summary>
+	/// <summary>The game framework, through the player's example game.</summary>
 	public class GameTests : PlayerTest
 	{
 		private const string DS = "SB_DifficultySelect(Clone)";

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 8: the maths gate, the parents' area, more info, the web page scene and redeem codes.</summary>
+	/// <summary>The maths gate, the parents' area, more info, the web page scene and redeem codes.</summary>
 	public class ParentsTests : PlayerTest
 	{
 		private const string Gate = "MelmeVioGatingPopup(Clone)/panel/";

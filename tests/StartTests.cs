@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>Issue 3: the start, and the rules the scene and popup framework carries.</summary>
+	/// <summary>The start, and the rules the scene and popup framework carries.</summary>
 	public class StartTests : PlayerTest
 	{
 		private static string Slide()
