@@ -114,10 +114,10 @@ namespace ValnoNor.Controls
 		/// </summary>
 		protected List<string> _animationStates = new List<string>(new string[4]
 		{
-			"Idle",
-			"Hover",
-			"Press",
-			"Release"
+			ANIM_IDLE,
+			ANIM_HOVER,
+			ANIM_PRESS,
+			ANIM_RELEASE
 		});
 
 		public SB_AnimationController animationController
@@ -167,7 +167,7 @@ namespace ValnoNor.Controls
 		{
 			get
 			{
-				if ((bool)base.transform.Find("label"))
+				if (base.transform.Find("label"))
 				{
 					return base.transform.Find("label").gameObject;
 				}
@@ -229,7 +229,7 @@ namespace ValnoNor.Controls
 				{
 					ShowSprite(up);
 					_isPressed = false;
-					_animationController.PlayAnimation("Release");
+					_animationController.PlayAnimation(ANIM_RELEASE);
 				}
 			}
 		}
@@ -274,11 +274,11 @@ namespace ValnoNor.Controls
 
 		public event MouseOutDelegate OnOut;
 
-		public event MouseOutDelegate OnDragStart;
+		public event DragStartDelegate OnDragStart;
 
-		public event MouseOutDelegate OnDragging;
+		public event DraggingDelegate OnDragging;
 
-		public event MouseOutDelegate OnDragFinished;
+		public event DragFinishedDelegate OnDragFinished;
 
 		public event ChangeDelegate OnChanged;
 
@@ -293,18 +293,18 @@ namespace ValnoNor.Controls
 			{
 				base.tag = "Button";
 			}
-			Transform transform = base.transform.Find("label");
-			if (transform != null)
+			Transform labelTransform = base.transform.Find("label");
+			if (labelTransform != null)
 			{
-				if (transform.GetComponent<SB_TextField>() != null)
+				if (labelTransform.GetComponent<SB_TextField>() != null)
 				{
-					_labelTextField = transform.GetComponent<SB_TextField>();
+					_labelTextField = labelTransform.GetComponent<SB_TextField>();
 					_labelTextField.defaultText = _labelString;
 					_labelTextField.text = _labelString;
 				}
-				else if (transform.GetComponent<Text>() != null)
+				else if (labelTransform.GetComponent<Text>() != null)
 				{
-					_labelText = transform.GetComponent<Text>();
+					_labelText = labelTransform.GetComponent<Text>();
 					if (_labelString.Length > 0)
 					{
 						_labelText.text = _labelString;
@@ -329,7 +329,7 @@ namespace ValnoNor.Controls
 
 		public void SetIdle()
 		{
-			_animationController.PlayAnimation("Idle");
+			_animationController.PlayAnimation(ANIM_IDLE);
 		}
 
 		/// <summary>
@@ -379,7 +379,7 @@ namespace ValnoNor.Controls
 				_distanceDragged = SB_Utils.GetDistance(_startDragVector, _currentDragVector);
 				if (this.OnDragging != null)
 				{
-					this.OnDragging(this, "Dragging");
+					this.OnDragging(this, DRAGGING);
 				}
 			}
 		}
@@ -410,7 +410,7 @@ namespace ValnoNor.Controls
 				if (!_selected)
 				{
 					ShowSprite(clicked);
-					_animationController.PlayAnimation("Press");
+					_animationController.PlayAnimation(ANIM_PRESS);
 					PlaySound(clickedSoundId);
 				}
 				_isPressed = true;
@@ -421,12 +421,12 @@ namespace ValnoNor.Controls
 					_dragging = true;
 					if (this.OnDragStart != null)
 					{
-						this.OnDragStart(this, "DragStart");
+						this.OnDragStart(this, DRAG_START);
 					}
 				}
 				if (this.OnPress != null)
 				{
-					this.OnPress(this, "MouseDown");
+					this.OnPress(this, MOUSE_DOWN);
 				}
 			}
 		}
@@ -442,7 +442,7 @@ namespace ValnoNor.Controls
 				if (!_selected)
 				{
 					ShowSprite(hover);
-					_animationController.PlayAnimation("Release");
+					_animationController.PlayAnimation(ANIM_RELEASE);
 					PlaySound(upSoundId);
 				}
 				_isPressed = false;
@@ -451,12 +451,12 @@ namespace ValnoNor.Controls
 					_dragging = false;
 					if (this.OnDragFinished != null)
 					{
-						this.OnDragFinished(this, "DragFinished");
+						this.OnDragFinished(this, DRAG_FINISHED);
 					}
 				}
 				if (this.OnRelease != null)
 				{
-					this.OnRelease(this, "MouseUp");
+					this.OnRelease(this, MOUSE_UP);
 				}
 			}
 		}
@@ -468,13 +468,13 @@ namespace ValnoNor.Controls
 				ShowSprite(hover);
 				if (_animationController != null)
 				{
-					_animationController.PlayAnimation("Hover");
+					_animationController.PlayAnimation(ANIM_HOVER);
 				}
 				PlaySound(hoverSoundId);
 			}
 			if (isActive && hasRollover && this.OnOver != null)
 			{
-				this.OnOver(this, "MouseOver");
+				this.OnOver(this, MOUSE_OVER);
 			}
 		}
 
@@ -486,17 +486,17 @@ namespace ValnoNor.Controls
 				// Leaving while pressed cancels the press and plays Hover rather than Idle.
 				if (_isPressed)
 				{
-					_animationController.PlayAnimation("Hover");
+					_animationController.PlayAnimation(ANIM_HOVER);
 					_isPressed = false;
 				}
 				else
 				{
-					_animationController.PlayAnimation("Idle");
+					_animationController.PlayAnimation(ANIM_IDLE);
 				}
 			}
 			if (isActive && hasRollover && this.OnOut != null)
 			{
-				this.OnOut(this, "MouseOut");
+				this.OnOut(this, MOUSE_OUT);
 			}
 		}
 
@@ -504,7 +504,7 @@ namespace ValnoNor.Controls
 		{
 			if (this.OnChanged != null)
 			{
-				this.OnChanged(this, "Change");
+				this.OnChanged(this, CHANGE);
 			}
 		}
 
@@ -532,7 +532,7 @@ namespace ValnoNor.Controls
 				Object.Destroy(_spriteRenderer);
 				_spriteRenderer = null;
 			}
-			if ((bool)_animationController)
+			if (_animationController)
 			{
 				Object.Destroy(_animationController);
 			}

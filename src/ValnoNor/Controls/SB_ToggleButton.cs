@@ -81,18 +81,18 @@ namespace ValnoNor.Controls
 
 		private void Start()
 		{
-			Transform transform = base.transform.Find("label");
-			if (transform != null)
+			Transform labelTransform = base.transform.Find("label");
+			if (labelTransform != null)
 			{
-				if (transform.GetComponent<SB_TextField>() != null)
+				if (labelTransform.GetComponent<SB_TextField>() != null)
 				{
-					_labelTextField = transform.GetComponent<SB_TextField>();
+					_labelTextField = labelTransform.GetComponent<SB_TextField>();
 					_labelTextField.defaultText = _labelString;
 					_labelTextField.text = _labelString;
 				}
-				else if (transform.GetComponent<Text>() != null)
+				else if (labelTransform.GetComponent<Text>() != null)
 				{
-					_labelText = transform.GetComponent<Text>();
+					_labelText = labelTransform.GetComponent<Text>();
 					if (_labelString.Length > 0)
 					{
 						_labelText.text = _labelString;
@@ -104,10 +104,10 @@ namespace ValnoNor.Controls
 		/// <summary>
 		/// Expects children Toggle/On/Sprite and Toggle/Off/Sprite; exactly one is shown.
 		/// </summary>
-		public void SetToggleState(bool enabled)
+		public void SetToggleState(bool isOn)
 		{
-			base.transform.Find("Toggle/On/Sprite").gameObject.SetActive(enabled);
-			base.transform.Find("Toggle/Off/Sprite").gameObject.SetActive(!enabled);
+			base.transform.Find("Toggle/On/Sprite").gameObject.SetActive(isOn);
+			base.transform.Find("Toggle/Off/Sprite").gameObject.SetActive(!isOn);
 		}
 
 		/// <summary>
@@ -120,14 +120,14 @@ namespace ValnoNor.Controls
 			{
 				return;
 			}
-			Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-			BoxCollider2D component = base.transform.Find("Toggle/On").GetComponent<BoxCollider2D>();
-			BoxCollider2D component2 = base.transform.Find("Toggle/Off").GetComponent<BoxCollider2D>();
-			if (component.OverlapPoint(new Vector2(vector.x, vector.y)))
+			Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			BoxCollider2D onCollider = base.transform.Find("Toggle/On").GetComponent<BoxCollider2D>();
+			BoxCollider2D offCollider = base.transform.Find("Toggle/Off").GetComponent<BoxCollider2D>();
+			if (onCollider.OverlapPoint(new Vector2(mouseWorldPos.x, mouseWorldPos.y)))
 			{
 				toggle = true;
 			}
-			else if (component2.OverlapPoint(new Vector2(vector.x, vector.y)))
+			else if (offCollider.OverlapPoint(new Vector2(mouseWorldPos.x, mouseWorldPos.y)))
 			{
 				toggle = false;
 			}
