@@ -51,12 +51,12 @@ namespace ValnoNor.Data
 		{
 			get
 			{
-				ArrayList arrayList = new ArrayList();
+				ArrayList keys = new ArrayList();
 				foreach (KeyValuePair<string, object> item in _dictionary)
 				{
-					arrayList.Add(item.Key);
+					keys.Add(item.Key);
 				}
-				return arrayList;
+				return keys;
 			}
 		}
 
@@ -72,12 +72,12 @@ namespace ValnoNor.Data
 
 		public new string ToString()
 		{
-			string text = string.Empty;
+			string result = string.Empty;
 			foreach (KeyValuePair<string, object> item in _dictionary)
 			{
-				text = text + item.Key + ":" + item.Value + ", ";
+				result = result + item.Key + ":" + item.Value + ", ";
 			}
-			return text;
+			return result;
 		}
 
 		/// <summary>
@@ -86,13 +86,13 @@ namespace ValnoNor.Data
 		/// </summary>
 		public string ToXML()
 		{
-			string text = "\n\t\t\t\t<kvobject>";
+			string xml = "\n\t\t\t\t<kvobject>";
 			foreach (KeyValuePair<string, object> item in _dictionary)
 			{
-				text = text + "\n\t\t\t\t\t<data key='" + item.Key + "' value='" + item.Value + "' />";
+				xml = xml + "\n\t\t\t\t\t<data key='" + item.Key + "' value='" + item.Value + "' />";
 			}
-			text += "\n\t\t\t\t</kvobject>";
-			return text;
+			xml += "\n\t\t\t\t</kvobject>";
+			return xml;
 		}
 	}
 }

@@ -31,10 +31,10 @@ namespace ValnoNor.Data
 				if (_xml == null)
 				{
 					string path = Application.dataPath + "/Resources/Localised/Data/config.xml";
-					string xml = File.ReadAllText(path, Encoding.UTF8);
+					string xmlText = File.ReadAllText(path, Encoding.UTF8);
 					_xml = new XmlDocument();
 					_xml.XmlResolver = null;
-					_xml.LoadXml(xml);
+					_xml.LoadXml(xmlText);
 				}
 				return _xml;
 			}
@@ -42,8 +42,7 @@ namespace ValnoNor.Data
 
 		public XmlNodeList GetNodeList(string nodePath)
 		{
-			XmlNodeList xmlNodeList = xml.SelectNodes(nodePath);
-			return (!(xmlNodeList == null)) ? xmlNodeList : null;
+			return xml.SelectNodes(nodePath);
 		}
 
 		/// <summary>
@@ -67,12 +66,11 @@ namespace ValnoNor.Data
 
 		public XmlNode GetNode(string nodePath, string attributeName, string attributeValue)
 		{
-			XmlNodeList xmlNodeList = xml.SelectNodes(nodePath);
-			foreach (XmlElement item in xmlNodeList)
+			foreach (XmlElement element in xml.SelectNodes(nodePath))
 			{
-				if (item.GetAttribute(attributeName) == attributeValue)
+				if (element.GetAttribute(attributeName) == attributeValue)
 				{
-					return item;
+					return element;
 				}
 			}
 			return null;

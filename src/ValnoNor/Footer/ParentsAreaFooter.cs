@@ -16,8 +16,8 @@ namespace ValnoNor.Footer
 		protected override void Init()
 		{
 			footerTextField = base.transform.Find("text/legals").GetComponent<Text>();
-			string nodeValueFromConfigXML = SB_Utils.GetNodeValueFromConfigXML("config/copy/parents/text", "legals", "id");
-			footerTextField.text = nodeValueFromConfigXML.Replace("\\n", "\n");
+			string legals = SB_Utils.GetNodeValueFromConfigXML("config/copy/parents/text", "legals", "id");
+			footerTextField.text = legals.Replace("\\n", "\n");
 		}
 	}
 }
