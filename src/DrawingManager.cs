@@ -35,7 +35,7 @@ public class DrawingManager
 
     public const string DRAWINGS_FOLDER = "drawings";
     public const string DRAWINGS_XML_FILENAME = "drawing.xml";
-    public const string INSPRITATION_FOLDER = "inspiration";
+    public const string INSPIRATION_FOLDER = "inspiration";
     
 
     public string InspirationsRootFolder
@@ -44,7 +44,7 @@ public class DrawingManager
         {
             // The profile folder path is joined directly to the folder name, so it must end with a
             // separator.
-            string path = SB_UserProfileManager.instance.CurrentProfileFolder + INSPRITATION_FOLDER;
+            string path = SB_UserProfileManager.instance.CurrentProfileFolder + INSPIRATION_FOLDER;
             return path;
         }
     }
@@ -92,14 +92,14 @@ public class DrawingManager
     /// </summary>
     public string GetDrawingID(string folderPath)
     {
-        string r = string.Empty;
+        string id = string.Empty;
         int lastSlash = folderPath.LastIndexOf("/");
         if (lastSlash > -1)
         {
-            r = folderPath.Substring(lastSlash + 1);
+            id = folderPath.Substring(lastSlash + 1);
         }        
 
-        return r;
+        return id;
     }
 
     /// <summary>
@@ -109,7 +109,7 @@ public class DrawingManager
     {
         string[] drawingContentFoldersArr = instance.DrawingsContentFolders;
         
-        int totalDrwingFolders = 0;
+        int totalDrawingFolders = 0;
 
         for (int i = 0; i < drawingContentFoldersArr.Length; i++)
         {
@@ -120,29 +120,29 @@ public class DrawingManager
             DirectoryInfo[] directories = instance.GetDrawingDirectoriesByID(drawingID);
             if (directories != null && directories.Length > 0)
             {
-                totalDrwingFolders += directories.Length;
+                totalDrawingFolders += directories.Length;
             }            
         }
 
-        return totalDrwingFolders;
+        return totalDrawingFolders;
     }
     #region Inspiration
-    public FileInfo[] GetInspriationFilesByID(string drawingID)
+    public FileInfo[] GetInspirationFilesByID(string drawingID)
     {
         return GetDrawingFiles(InspirationsRootFolder + "/" + drawingID);
     }
 
-    public DirectoryInfo[] GetInspriationDirectoriesByID(string drawingID)
+    public DirectoryInfo[] GetInspirationDirectoriesByID(string drawingID)
     {
         return GetDrawingDirectories(InspirationsRootFolder + "/" + drawingID);
     }
 
-    public FileInfo GetInspriationgXMLByID(string drawingID)
+    public FileInfo GetInspirationXMLByID(string drawingID)
     {
         return GetDrawingXML(InspirationsRootFolder + "/" + drawingID);
     }
 
-    public ArrayList GetInspriationPNGsByID(string drawingID)
+    public ArrayList GetInspirationPNGsByID(string drawingID)
     {
         return GetDrawingPNGs(InspirationsRootFolder + "/" + drawingID);
     }
@@ -410,9 +410,9 @@ public class DrawingManager
     public string GenerateUniqueName()
     {
         DateTime currentTime = DateTime.Now;
-        string name2 = currentTime.ToFileTimeUtc().ToString();
+        string name = currentTime.ToFileTimeUtc().ToString();
 
-        return name2;
+        return name;
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ namespace ValnoNor.Games.Colouring.Menus {
 
                 string creationID = DrawingManager.instance.GetDrawingID(creationFolder);
 
-                DirectoryInfo[] dirs = DrawingManager.instance.GetInspriationDirectoriesByID(creationID);
+                DirectoryInfo[] dirs = DrawingManager.instance.GetInspirationDirectoriesByID(creationID);
                 if (dirs!=null && dirs.Length>0) {
                     // Counted before the request is sent, since a callback arriving immediately
                     // would otherwise see the two counts equal too early.
@@ -74,7 +74,7 @@ namespace ValnoNor.Games.Colouring.Menus {
             string creationFolder = string.Empty;
             
             
-            DirectoryInfo[] dirs = DrawingManager.instance.GetInspriationDirectoriesByID(packAsset.id);
+            DirectoryInfo[] dirs = DrawingManager.instance.GetInspirationDirectoriesByID(packAsset.id);
             if (dirs!=null && dirs.Length>0) {
                 for (int i = 0; i < dirs.Length; i++) {
                     creationID = dirs[i].Name;
