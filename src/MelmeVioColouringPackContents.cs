@@ -36,8 +36,8 @@ public class MelmeVioColouringPackContents : SB_PackContents
 
     protected override void SetupPackAssets(string assetPath, ArrayList arr)
     {
-        XmlNodeList a = _xml.SelectNodes(assetPath);
-        foreach (XmlNode node in a)
+        XmlNodeList nodes = _xml.SelectNodes(assetPath);
+        foreach (XmlNode node in nodes)
         {
             MelmeVioPackAsset packAsset = new MelmeVioPackAsset();
             packAsset.ParseXML(node);

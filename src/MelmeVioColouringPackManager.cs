@@ -135,8 +135,6 @@ public class MelmeVioColouringPackManager
 			_XMLsLoaded = true;
 			//now make any queued calls
 			ProcessQueuedCalls();
-			string asset_folder = Application.persistentDataPath + "/assets";
-			string my_colouring_folder = Application.persistentDataPath + "/user1/inspiration";
 			
 		}
 		else
@@ -211,7 +209,7 @@ public class MelmeVioColouringPackManager
 	/// </summary>
 	private List<MelmeVioPackAsset> DoGetPackAssetList(MelmeVioColouringAssetType assetType, string assetFilterByID = "")
 	{
-		List<MelmeVioPackAsset> _packAssets = new List<MelmeVioPackAsset>();
+		List<MelmeVioPackAsset> packAssets = new List<MelmeVioPackAsset>();
 		KeyValueObject keyValueObj = new KeyValueObject();
 		
 		ArrayList ids = SB_LocalPackManager.instance.GetAllAvailablePackIDs();
@@ -227,15 +225,15 @@ public class MelmeVioColouringPackManager
 				assets = pack.Colouring;
 			
 			
-			foreach(MelmeVioPackAsset a in assets)
+			foreach(MelmeVioPackAsset asset in assets)
 			{
 				
 				//add it to the dictionary so duplicated by fileName will be removed
-				bool matchingIdFilter = assetFilterByID.Length > 0  &&  a.id.IndexOf(assetFilterByID) > -1;
-				bool matchingNameFilter = assetFilterByID.Length > 0  &&  a.assetName.IndexOf(assetFilterByID) > -1;
+				bool matchingIdFilter = assetFilterByID.Length > 0  &&  asset.id.IndexOf(assetFilterByID) > -1;
+				bool matchingNameFilter = assetFilterByID.Length > 0  &&  asset.assetName.IndexOf(assetFilterByID) > -1;
 				if(assetFilterByID.Length == 0 || matchingIdFilter || matchingNameFilter)
 				{
-					keyValueObj.SetKeyValue(a.FileName, a);
+					keyValueObj.SetKeyValue(asset.FileName, asset);
 				}
 			}
 		}
@@ -243,12 +241,12 @@ public class MelmeVioColouringPackManager
 		//add all the IDs to a list
 		foreach(string key in keyValueObj.Keys)
 		{
-			_packAssets.Add((MelmeVioPackAsset)keyValueObj.GetValue(key));
+			packAssets.Add((MelmeVioPackAsset)keyValueObj.GetValue(key));
 		}
 		
 		//sort the results
-		_packAssets = _packAssets.OrderByDescending(a => a.priority).ToList();
-		return _packAssets;
+		packAssets = packAssets.OrderByDescending(a => a.priority).ToList();
+		return packAssets;
 	}
 	
 	public MelmeVioColouringPackContents GetPackContents(string packID)

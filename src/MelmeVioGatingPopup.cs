@@ -85,19 +85,19 @@ public class MelmeVioGatingPopup : SB_GatingPopup
 		
 	}
 	
-	private void ShowStep ( int i ) {
+	private void ShowStep ( int step ) {
 		transform.Find( "panel/step1" ).gameObject.SetActive( false );
 		transform.Find( "panel/step2" ).gameObject.SetActive( false );
 		
-		transform.Find( "panel/step" + i ).gameObject.SetActive( true );
+		transform.Find( "panel/step" + step ).gameObject.SetActive( true );
 	}
 	
-	private void ShowOperator ( int i ) {
+	private void ShowOperator ( int operation ) {
 		transform.Find( "panel/step2/question/operator/divide" ).gameObject.SetActive( false );
 		transform.Find( "panel/step2/question/operator/multiply" ).gameObject.SetActive( false );
 		
 		string operatorName = "divide";
-		if ( i == OP_MULTIPLY ) {
+		if ( operation == OP_MULTIPLY ) {
 			operatorName = "multiply";
 		}
 		

@@ -29,7 +29,7 @@ public class MelmeVioSwipeMenuItem : SwipeMenuItem {
 			//Load via scaled
 			SB2DScaledSprite sb2dScaled = SB2DSpriteMaker.CreateScaledSprite(transform.Find("Content").gameObject);
 			sb2dScaled.LoadImage("file:///" + imageDest);
-			GameObject imageHolder = (sb2dScaled as MonoBehaviour).gameObject;
+			GameObject imageHolder = sb2dScaled.gameObject;
 			imageHolder.transform.parent = transform.Find("Content").gameObject.transform;
 			SpriteRenderer imageSpriteRenderer = imageHolder.GetComponent<SpriteRenderer>();
 			// Sorting order 14 places the thumbnail within the item's layering; a missing file
