@@ -185,8 +185,7 @@ namespace ValnoNor.Base {
 		
 		public void ShowPausePopup() {
 			_userPausedGame	= true;
-			// Popup type 3 is the pause popup.
-			ShowPopup(3);
+			ShowPopup(SB_PopupTypes.GAME_PAUSED_POPUP);
 		}
 
 		public virtual void ShowPopup(int popupType, Popups.SB_PopupVO popupVO = null)

@@ -69,10 +69,10 @@ namespace ValnoNor.Cam {
 
 			// Clear colour with ARGB32 keeps alpha, so areas with nothing drawn come out
 			// transparent.
-			Texture2D bakedIcon 								= new Texture2D((int)rect.width, (int)rect.height, TextureFormat.ARGB32, true);
+			Texture2D grab 								= new Texture2D((int)rect.width, (int)rect.height, TextureFormat.ARGB32, true);
 			Debug.Log("[SB_GrabCamera] rect: " + rect);
-			bakedIcon.ReadPixels(rect, 0, 0);
-			bakedIcon.Apply();
+			grab.ReadPixels(rect, 0, 0);
+			grab.Apply();
 
 			// Both targets are cleared so later frames render to the screen again.
 			this.camera.targetTexture 							= null;
@@ -80,7 +80,7 @@ namespace ValnoNor.Cam {
 
 			Reset();
 
-			return bakedIcon;
+			return grab;
 		}
 
 		private Texture2D CreateDebugTexture()

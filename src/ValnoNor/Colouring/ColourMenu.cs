@@ -118,10 +118,10 @@ namespace ValnoNor.Colouring
 			int pageSet = 0;
 			
 			XmlNodeList paletteNodes = SB_Globals.CONFIG_XML.GetNodeList ("config/palettes/palette");
-			foreach (XmlElement palettes in paletteNodes)
+			foreach (XmlElement palette in paletteNodes)
 			{
-				string pageSetTitle = palettes.SelectSingleNode("name").InnerText;
-				string coloursStr = palettes.SelectSingleNode("colours").InnerText;
+				string pageSetTitle = palette.SelectSingleNode("name").InnerText;
+				string coloursStr = palette.SelectSingleNode("colours").InnerText;
 				string[] coloursArr = coloursStr.Split(',');
 				
 				_menuTitlesArr.Add(pageSetTitle);
@@ -130,10 +130,10 @@ namespace ValnoNor.Colouring
 				for (int i = 0; i < coloursArr.Length; ++i)
 				{
 					GameObject go = (GameObject)Instantiate (_menuItemTrans.gameObject);
-					ColourMenuItem d = go.GetComponent<ColourMenuItem>();
-					d.Colour = coloursArr[i].HexToColour();
+					ColourMenuItem item = go.GetComponent<ColourMenuItem>();
+					item.Colour = coloursArr[i].HexToColour();
 					
-					menuItemList.Add (d);
+					menuItemList.Add (item);
 				}
 				// Each page set uses a 6 by 5 grid, so a palette of more than 30 colours spills
 				// onto further pages.
@@ -202,8 +202,6 @@ namespace ValnoNor.Colouring
 			_menu.Enable(true);
 			_menu.Paused = false;
 			_menu.ShowArrows();
-			
-			float yDist = transform.position.y - _menu.transform.position.y;
 
 			if(OnMenuShowing != null) OnMenuShowing(true);
 		}

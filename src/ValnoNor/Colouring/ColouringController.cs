@@ -380,17 +380,17 @@ namespace ValnoNor.Colouring
           }
           if (Input.touchCount == 1 || Input.GetMouseButton(0))
           {
-            var upPos = Input.touchCount >= 1 ? Camera.main.ScreenToWorldPoint(Input.touches[0].position) : Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            var dragPos = Input.touchCount >= 1 ? Camera.main.ScreenToWorldPoint(Input.touches[0].position) : Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             // Panning only starts once the finger has moved past MINIMUM_DRAG_DISTANCE from the
             // press point, so small movements during a tap do not shift the picture.
-            if (SB_Utils.GetDistance(upPos, _dragStartPos) > MINIMUM_DRAG_DISTANCE)
+            if (SB_Utils.GetDistance(dragPos, _dragStartPos) > MINIMUM_DRAG_DISTANCE)
               _movedBeyondMinimumDistance = true;
 
-            if (Bounds != null && _movedBeyondMinimumDistance && Bounds.Contains(upPos))
+            if (Bounds != null && _movedBeyondMinimumDistance && Bounds.Contains(dragPos))
             {
-              var xDiff = upPos.x - _dragStartPos.x;
-              var yDiff = upPos.y - _dragStartPos.y;
+              var xDiff = dragPos.x - _dragStartPos.x;
+              var yDiff = dragPos.y - _dragStartPos.y;
 
               // The pan is absolute: it is the drag start offset plus the total finger movement,
               // not a per-frame change.
@@ -444,8 +444,6 @@ namespace ValnoNor.Colouring
     /// </summary>
     private void CheckPictureBounds()
     {
-      var picPos = (Vector2) _colourArea.gameObject.transform.position;
-
       // The picture edges come from its centre plus half its size times the zoom scale. _picSize
       // stays zero until a picture has loaded, so before then each edge sits at the centre.
       var picLeft = _colourArea.gameObject.transform.position.x - (_picSize.x/2)*_zoomArea.transform.localScale.x;

@@ -432,8 +432,8 @@ namespace ValnoNor.Colouring
 		
 		public void ShowHelp()
 		{
-			SB_PopupVO popupVO = new SB_PopupVO(4, "Prefabs/SB_HelpPopup_Prefab", string.Empty, string.Empty, null);
-			ShowPopup(4, popupVO);
+			SB_PopupVO popupVO = new SB_PopupVO(SB_PopupManager.HELP_POPUP, "Prefabs/SB_HelpPopup_Prefab", string.Empty, string.Empty, null);
+			ShowPopup(SB_PopupManager.HELP_POPUP, popupVO);
 			
 			_recentColours.Disable();
 			_colourController.Paused = true;
@@ -667,7 +667,7 @@ namespace ValnoNor.Colouring
 		
 		public void SetColourPickerState()
 		{
-			_colourController.SetState(1);
+			_colourController.SetState(ColouringController.STATE_COLOUR_PICK);
 		}
 		
 		public void ShowLoading(int afterload)
