@@ -52,7 +52,7 @@ namespace ValnoNor.Popups {
 			base.Start();
 
 			// Exclusions are applied after base.Start() because vo.data is read there.
-			ApplyExlusions();
+			ApplyExclusions();
 		}
 		
 		protected override void Init() {
@@ -127,15 +127,15 @@ namespace ValnoNor.Popups {
 		/// vo.data must be a KeyValueObject whose "ExcludeOptions" is an ArrayList of strings; each
 		/// matching OPTION_* constant hides its button, and any other value is ignored.
 		/// </summary>
-		private void ApplyExlusions() {
+		private void ApplyExclusions() {
 			if ( vo != null && vo.data != null ) {
 				KeyValueObject data = (KeyValueObject)vo.data;
 				
 				if ( data.ContainsKey( "ExcludeOptions" ) ) {
 					ArrayList exclude = (ArrayList)data.GetValue( "ExcludeOptions" );
 					for ( int i = 0; i < exclude.Count; i++ ) {
-						string o = (string)exclude[ i ];
-						switch ( o ) {
+						string option = (string)exclude[ i ];
+						switch ( option ) {
 							case OPTION_CONTINUE_DRAWING:
 								_continueBtn.gameObject.SetActive( false );
 							break;

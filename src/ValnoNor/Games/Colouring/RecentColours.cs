@@ -32,7 +32,7 @@ namespace ValnoNor.Games.Colouring
             // and sound happen before OnReleaseCallback is raised.
             _menu.OnReleaseCallback = HandleOnMenuItemReleased;
 
-            _bounds = (ValnoNor.UI.SB_Bounds)transform.Find("Bounds").GetComponent<ValnoNor.UI.SB_Bounds>();
+            _bounds = transform.Find("Bounds").GetComponent<ValnoNor.UI.SB_Bounds>();
 
             StartCoroutine(WaitThenInit());
         }
@@ -41,7 +41,7 @@ namespace ValnoNor.Games.Colouring
         {
             if (_menu == null)
             {
-                _menu = (UI.ScrollableMenu.SB_ScrollableMenu)transform.Find("Menu").GetComponent<UI.ScrollableMenu.SB_ScrollableMenu>();                
+                _menu = transform.Find("Menu").GetComponent<UI.ScrollableMenu.SB_ScrollableMenu>();                
             }
 
             return _menu;
@@ -134,9 +134,9 @@ namespace ValnoNor.Games.Colouring
                 };
 
                 //create a menu item                
-                GameObject obj = (GameObject)transform.Find("ScrollableMenuItem").gameObject;
-                GameObject clone = (GameObject)GameObject.Instantiate(obj);
-                RecentColoursMenuItem menuItem = (RecentColoursMenuItem)clone.transform.GetComponent<RecentColoursMenuItem>();
+                GameObject template = transform.Find("ScrollableMenuItem").gameObject;
+                GameObject clone = (GameObject)GameObject.Instantiate(template);
+                RecentColoursMenuItem menuItem = clone.transform.GetComponent<RecentColoursMenuItem>();
                 menuItem.Init(props);
                 _menu.AddItem(menuItem);
 
@@ -180,10 +180,10 @@ namespace ValnoNor.Games.Colouring
 
         protected virtual RecentColoursMenuItem CreateMenuItem(RecentColoursMenuItemProperties props)
         {
-            GameObject obj = (GameObject)transform.Find("ScrollableMenuItem").gameObject;
+            GameObject template = transform.Find("ScrollableMenuItem").gameObject;
 
-            GameObject clone = (GameObject)GameObject.Instantiate(obj);
-            RecentColoursMenuItem menuItem = (RecentColoursMenuItem)clone.transform.GetComponent<RecentColoursMenuItem>();
+            GameObject clone = (GameObject)GameObject.Instantiate(template);
+            RecentColoursMenuItem menuItem = clone.transform.GetComponent<RecentColoursMenuItem>();
             menuItem.Init(props);
             _menu.AddItem(menuItem);
 

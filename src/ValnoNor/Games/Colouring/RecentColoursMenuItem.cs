@@ -33,8 +33,8 @@ namespace ValnoNor.Games.Colouring
         {
             base.Start();
 
-            _onImg = (Image)transform.Find("On").GetComponent<Image>();
-            _offImg = (Image)transform.Find("Off").GetComponent<Image>();
+            _onImg = transform.Find("On").GetComponent<Image>();
+            _offImg = transform.Find("Off").GetComponent<Image>();
 
             _ready = true;
             if (_props != null)

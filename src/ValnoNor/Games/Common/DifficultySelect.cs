@@ -55,17 +55,17 @@ namespace ValnoNor.Games.Common
 		/// </summary>
 		protected void SetupLocks()
 		{
-			int num = 1;
+			int level = 1;
 			foreach (SB_Button button in _buttons)
 			{
-				if (button.name == "level" + num + "_btn")
+				if (button.name == "level" + level + "_btn")
 				{
-					SB_Button component = button.GetComponent<SB_Button>();
-					if ((bool)component.transform.Find("lock") && num <= _currentSkillLevel + 1 && !(_unlockingRequired && num == _currentSkillLevel + 1))
+					SB_Button levelButton = button.GetComponent<SB_Button>();
+					if (levelButton.transform.Find("lock") != null && level <= _currentSkillLevel + 1 && !(_unlockingRequired && level == _currentSkillLevel + 1))
 					{
-						component.transform.Find("lock").gameObject.SetActive(false);
+						levelButton.transform.Find("lock").gameObject.SetActive(false);
 					}
-					num++;
+					level++;
 				}
 			}
 		}
@@ -92,36 +92,36 @@ namespace ValnoNor.Games.Common
 		/// </summary>
 		protected void ApplyLocks()
 		{
-			int num = 1;
+			int level = 1;
 			foreach (SB_Button button in _buttons)
 			{
-				if (button.name == "level" + num + "_btn")
+				if (button.name == "level" + level + "_btn")
 				{
-					SB_Button component = button.GetComponent<SB_Button>();
-					if ((bool)component.transform.Find("lock"))
+					SB_Button levelButton = button.GetComponent<SB_Button>();
+					if (levelButton.transform.Find("lock") != null)
 					{
-						if (num <= _currentSkillLevel + 1)
+						if (level <= _currentSkillLevel + 1)
 						{
-							component.isActive = true;
-							if (_unlockingRequired && num == _currentSkillLevel + 1)
+							levelButton.isActive = true;
+							if (_unlockingRequired && level == _currentSkillLevel + 1)
 							{
 								if (_padlock == null)
 								{
-									_padlock = component.transform.Find("lock").gameObject.GetComponent<DifficultySelectPadlock>();
+									_padlock = levelButton.transform.Find("lock").gameObject.GetComponent<DifficultySelectPadlock>();
 									_padlock.OnStateChanged += OnPadlockStateChanged;
 								}
 							}
 							else
 							{
-								component.transform.Find("lock").gameObject.SetActive(false);
+								levelButton.transform.Find("lock").gameObject.SetActive(false);
 							}
 						}
 						else
 						{
-							component.isActive = false;
+							levelButton.isActive = false;
 						}
 					}
-					num++;
+					level++;
 				}
 			}
 		}
@@ -155,16 +155,16 @@ namespace ValnoNor.Games.Common
 			{
 				switch (btn.name)
 				{
-				case "level1_btn":
-				case "level2_btn":
-				case "level3_btn":
-				case "level4_btn":
-				case "level5_btn":
-				case "level6_btn":
-				case "level7_btn":
-				case "level8_btn":
-				case "level9_btn":
-				case "level10_btn":
+				case LEVEL_1_BTN:
+				case LEVEL_2_BTN:
+				case LEVEL_3_BTN:
+				case LEVEL_4_BTN:
+				case LEVEL_5_BTN:
+				case LEVEL_6_BTN:
+				case LEVEL_7_BTN:
+				case LEVEL_8_BTN:
+				case LEVEL_9_BTN:
+				case LEVEL_10_BTN:
 					PlayOutro("Outro");
 					break;
 				default:

@@ -19,13 +19,13 @@ namespace ValnoNor.Games.Common
         {
             base.SetupPages();
 
-            Transform page = (Transform)transform.Find("panel/Page1");
-            GameObject po = ((Transform)page.transform.Find("Title")).gameObject;
-            po.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/generic_swipe/page1/text", "title", "id");
-            po = ((Transform)page.transform.Find("Text1")).gameObject;
-            po.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/generic_swipe/page1/text", "text1", "id");
-            po = ((Transform)page.transform.Find("Text2")).gameObject;
-            po.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/generic_swipe/page1/text", "text2", "id");
+            Transform page = transform.Find("panel/Page1");
+            GameObject textObject = page.Find("Title").gameObject;
+            textObject.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/generic_swipe/page1/text", "title", "id");
+            textObject = page.Find("Text1").gameObject;
+            textObject.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/generic_swipe/page1/text", "text1", "id");
+            textObject = page.Find("Text2").gameObject;
+            textObject.GetComponent<Text>().text = SB_Utils.GetNodeValueFromConfigXML("config/help/generic_swipe/page1/text", "text2", "id");
         }
     }
 }

@@ -33,13 +33,13 @@ namespace ValnoNor.Games.Colouring.Menus {
         }
 
         private void SetupMenu() {
-            string[] sbDrawingFolders = DrawingManager.instance.DrawingsContentFolders;
+            string[] drawingFolders = DrawingManager.instance.DrawingsContentFolders;
             _numCreations = 0;
 
             int numUserDrawings = DrawingManager.instance.GetNumberOfUserDrawings();
 
-            for (int j = 0; j < sbDrawingFolders.Length; j++) {
-                string creationFolder = sbDrawingFolders[j];
+            for (int j = 0; j < drawingFolders.Length; j++) {
+                string creationFolder = drawingFolders[j];
                 creationFolder = creationFolder.Replace("\\", "/");
 
                 string creationID = DrawingManager.instance.GetDrawingID(creationFolder);

@@ -68,7 +68,7 @@ namespace ValnoNor.Games.Common.Engines.Placement
 			}
 			if (this.OnPress != null)
 			{
-				this.OnPress(this, "MouseDown");
+				this.OnPress(this, MOUSE_DOWN);
 			}
 		}
 
