@@ -538,8 +538,8 @@ namespace ValnoNor.Colouring
 				Texture2D outputTexture = _colourController.ColouringArea.GetSharingTexture;
 				if(outputTexture != null)
 				{
-					byte[] _bytes = outputTexture.EncodeToPNG();
-					StartCoroutine(ScreenshotManager.SaveExisting(_bytes, galleryFilename));
+					byte[] pngBytes = outputTexture.EncodeToPNG();
+					StartCoroutine(ScreenshotManager.SaveExisting(pngBytes, galleryFilename));
 				}
 				else Debug.LogError("*** sharingTexture is null!!! NOT saving image");
 			}
@@ -636,10 +636,10 @@ namespace ValnoNor.Colouring
 			_endPictureGameObj.transform.localScale = Vector2.one;
 			_endPictureGameObj.transform.localPosition = Vector2.zero;
 
-			SpriteRenderer[] sp = _endPictureGameObj.GetComponentsInChildren<SpriteRenderer>();
-			foreach (SpriteRenderer s in sp)
+			SpriteRenderer[] spriteRenderers = _endPictureGameObj.GetComponentsInChildren<SpriteRenderer>();
+			foreach (SpriteRenderer spriteRenderer in spriteRenderers)
 			{
-				s.enabled = true;
+				spriteRenderer.enabled = true;
 			}		
 			
 			// Half scale, or a quarter on the "1x" tk2d platform, so the smaller assets fit the

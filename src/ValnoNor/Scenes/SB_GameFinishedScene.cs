@@ -72,12 +72,12 @@ public class SB_GameFinishedScene : SB_GameScene {
 			{
 				tk2dSprite starSprite = _stickerHolder.transform.Find("star").gameObject.GetComponent<tk2dSprite>();
 				_stickerSprite = _stickerHolder.transform.Find("sticker").gameObject.GetComponent<tk2dSprite>();
-				StickerManager stickMan = StickerManager.instance;
-				_stickerDataVO = stickMan.GetSticker(_stickerId);
+				StickerManager stickerManager = StickerManager.instance;
+				_stickerDataVO = stickerManager.GetSticker(_stickerId);
 				// The sticker is collected on entering the scene, before its intro shows.
 				if(_stickerDataVO.enabled)
 				{
-					stickMan.CollectSticker(_stickerId);
+					stickerManager.CollectSticker(_stickerId);
 					_stickerSprite.SetSprite(_stickerDataVO.name);
 					Vector2 nativeBounds = _stickerSprite.GetUntrimmedBounds().size;
 					Vector2 scaledStarBounds = starSprite.GetUntrimmedBounds().size;
@@ -108,21 +108,21 @@ public class SB_GameFinishedScene : SB_GameScene {
 	/// </summary>
 	private int GetNextSticker()
 	{
-		StickerManager stickMan = StickerManager.instance;
+		StickerManager stickerManager = StickerManager.instance;
 		char[] delimiters = { ',' };
 		string[] myCollectedStickers = SB_UserProfileManager.instance.CurrentProfile.collectedStickers.Split(delimiters);
 		
 		for(int i=0; i<_stickerIDs.Length; i++)
 		{
 			int stickerID = _stickerIDs[i];
-			StickerDataVO sticker = stickMan.GetSticker(stickerID);
+			StickerDataVO sticker = stickerManager.GetSticker(stickerID);
 			if(sticker.enabled)
 			{
 				bool found = false;
 				for(int j=0; j<myCollectedStickers.Length; j++)
 				{
-					int colStickerID = int.Parse(myCollectedStickers[j]);
-					if(colStickerID == stickerID)
+					int collectedStickerID = int.Parse(myCollectedStickers[j]);
+					if(collectedStickerID == stickerID)
 					{
 						found = true;
 						break;

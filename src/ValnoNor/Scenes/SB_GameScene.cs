@@ -117,9 +117,9 @@ namespace ValnoNor.Scenes
 			_skipButtonGameObject = GameObject.Find("btn_skip");
 			if(_skipButtonGameObject != null)
 			{
-				SB_Button newSkip = _skipButtonGameObject.GetComponent<SB_Button>();
-				newSkip.isActive = true;
-				_buttons.Add(newSkip);
+				SB_Button skipButton = _skipButtonGameObject.GetComponent<SB_Button>();
+				skipButton.isActive = true;
+				_buttons.Add(skipButton);
 			}
 			else
 			{
@@ -187,9 +187,9 @@ namespace ValnoNor.Scenes
 				int i = 0;
 				// With "3,7,12" the result is {3, 7, 12}. Any blank entry, such as from "3,,7" or
 				// a trailing comma, makes int.Parse throw.
-				foreach (string stri in stickersInStr)
+				foreach (string idText in stickersInStr)
 				{
-					_stickerIDs[i] = int.Parse(stri);
+					_stickerIDs[i] = int.Parse(idText);
 					i++;
 				}
 			}
@@ -577,26 +577,26 @@ namespace ValnoNor.Scenes
 			base.HandleOnPopupEvent(popup, eventType);
 			// The type is read after base handling, so it reflects the popup manager's state at
 			// that point rather than necessarily the popup that raised the event.
-			int typ = _popupManager.CurrentPopupType;
+			int popupType = _popupManager.CurrentPopupType;
 			switch (eventType)
 			{
 			case "optionOk":
 				//Quit game
-				if (typ == SB_PopupManager.MENU_POPUP)
+				if (popupType == SB_PopupManager.MENU_POPUP)
 				{
 					QuitGame();
 				}
 				break;
 			case "optionClose":
-				if (typ == SB_PopupManager.GATING_POPUP ||
-					typ == SB_PopupManager.HELP_POPUP)
+				if (popupType == SB_PopupManager.GATING_POPUP ||
+					popupType == SB_PopupManager.HELP_POPUP)
 				{
 					if (_userPausedGame == true)
 					{
 						ShowPopup(SB_PopupManager.PAUSE_POPUP);
 					}
 				}
-				else if (typ == SB_PopupManager.PAUSE_POPUP)
+				else if (popupType == SB_PopupManager.PAUSE_POPUP)
 				{
 					_userPausedGame = false;
 				}

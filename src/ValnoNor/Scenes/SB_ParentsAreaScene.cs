@@ -36,7 +36,7 @@ namespace ValnoNor.Scenes
 
 			protected override void Start ()
 				{
-					GameObject _webView = transform.Find ("WebViewHolder").gameObject;
+					GameObject webViewHolder = transform.Find ("WebViewHolder").gameObject;
 
 					base.Start ();
 
@@ -120,7 +120,7 @@ namespace ValnoNor.Scenes
 		
 				private void SetupButtons ()
 				{
-					float googlePlayY = _helpBtn.transform.position.y;
+					float helpBtnY = _helpBtn.transform.position.y;
 		
 					if (Application.internetReachability != NetworkReachability.NotReachable) {
 						_redeemCodeBtn.gameObject.SetActive(false);

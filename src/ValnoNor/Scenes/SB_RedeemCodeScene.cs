@@ -38,9 +38,9 @@ namespace ValnoNor.Scenes
 				_okButton = transform.Find ("ok_btn").GetComponent<SB_Button> ();
 				_keyboard = transform.Find("Keyboard").GetComponent<SB_Keyboard>();
 	
-				int r = 1 + Random.Range (0, 7); // random number between 01 - 07
+				int randomBugbieIndex = 1 + Random.Range (0, 7); // random number between 01 - 07
 				tk2dBaseSprite logo = transform.Find ("logos/bugbies").GetComponent<tk2dBaseSprite> ();
-				logo.SetSprite ("bugbies_0" + r);
+				logo.SetSprite ("bugbies_0" + randomBugbieIndex);
 			}
 	
 			protected override void Init ()

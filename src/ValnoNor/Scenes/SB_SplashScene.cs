@@ -32,9 +32,9 @@ namespace ValnoNor.Scenes {
             _currentSlide++;
             // Slides 1 to 3 are played; the fourth tap leaves for Title.
             if (_currentSlide>3){
-                KeyValueObject obj = new KeyValueObject();
-                obj.SetKeyValue("first",true);
-                LoadScene("Title", obj, true);
+                KeyValueObject sceneConfig = new KeyValueObject();
+                sceneConfig.SetKeyValue("first",true);
+                LoadScene("Title", sceneConfig, true);
             }
             else{
                 _animationController.PlayAnimation("Slide"+_currentSlide, -1);

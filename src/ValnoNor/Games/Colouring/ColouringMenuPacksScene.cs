@@ -145,12 +145,12 @@ namespace ValnoNor.Games.Colouring {
         /// </summary>
         private void LoadDrawingsSubMenu(ArrayList subMenuItems) {
             // pass the data to the next scene...
-            KeyValueObject obj = new KeyValueObject();
-            obj.SetKeyValue(MENU_ITEMS_TITLE_KEY, _selectedMenuItem.GetText());
-            obj.SetKeyValue(MENU_ITEMS_KEY, subMenuItems);
-            obj.SetKeyValue(MENU_ITEMS_UNLOCKED_KEY, _selectedMenuItem.Props.itemUnlocked);
+            KeyValueObject sceneConfig = new KeyValueObject();
+            sceneConfig.SetKeyValue(MENU_ITEMS_TITLE_KEY, _selectedMenuItem.GetText());
+            sceneConfig.SetKeyValue(MENU_ITEMS_KEY, subMenuItems);
+            sceneConfig.SetKeyValue(MENU_ITEMS_UNLOCKED_KEY, _selectedMenuItem.Props.itemUnlocked);
 
-            LoadScene("ColouringMenuDrawings", obj, true);
+            LoadScene("ColouringMenuDrawings", sceneConfig, true);
         }
 
         protected override void OnDestroy() {
