@@ -220,7 +220,7 @@ namespace ValnoNor.Colouring
 				string newCreationFolder = oldCreationFolder.Replace(oldCreationID, newCreationID);
 				
 				// copies the directory
-				SB_FileUtils.RecursesiveFolderCopy(oldCreationFolder, newCreationFolder);
+				SB_FileUtils.RecursiveFolderCopy(oldCreationFolder, newCreationFolder);
 				
 				// update the object with the new creationId
 				_colouringGameData.CreationID = newCreationID;

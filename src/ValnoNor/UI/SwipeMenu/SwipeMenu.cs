@@ -30,7 +30,7 @@ namespace ValnoNor.UI.SwipeMenu
 				private const float DECEL = 10.0f;
 				private const float TAP_SENSITIVITY = 1.0f;
 				private const float TAP_DIST = 10.0f;
-				private const float MAX_UNPUASE_DELAY = 0.5f;
+				private const float MAX_UNPAUSE_DELAY = 0.5f;
 
 
 				private int _pageSets = 0;
@@ -177,8 +177,8 @@ namespace ValnoNor.UI.SwipeMenu
 						int insertedAt = -1;
 						if (pageSetID >= 0) {
 								for (int p = 0; p < _pages.Count; p++) {
-										SwipeMenuPage pt = (SwipeMenuPage)_pages [p];
-										if (pt.pageSetID > pageSetID) {
+										SwipeMenuPage existingPage = (SwipeMenuPage)_pages [p];
+										if (existingPage.pageSetID > pageSetID) {
 												insertedAt = p;
 												break;
 										}
@@ -408,25 +408,25 @@ namespace ValnoNor.UI.SwipeMenu
 						// One pip is kept per page. Extra pips are taken off the front, and then
 						// the whole row is laid out again and centred.
 						while (_pips.Count < _pages.Count) {
-								GameObject pippy = (GameObject)(Instantiate (transform.Find ("SwipeMenuPip").gameObject));
-								tk2dBaseSprite sprite = pippy.transform.Find ("On").gameObject.GetComponent<tk2dBaseSprite> ();
+								GameObject pip = (GameObject)(Instantiate (transform.Find ("SwipeMenuPip").gameObject));
+								tk2dBaseSprite sprite = pip.transform.Find ("On").gameObject.GetComponent<tk2dBaseSprite> ();
 								sprite.color = PipColour;
-								_pips.Add (pippy);
+								_pips.Add (pip);
 						}
 
 						while (_pips.Count > _pages.Count) {
-								GameObject pippy = (GameObject)_pips [0];
-								_pips.Remove (pippy);
-								GameObject.Destroy (pippy);
+								GameObject pip = (GameObject)_pips [0];
+								_pips.Remove (pip);
+								GameObject.Destroy (pip);
 						}
 
 						float istartX = 0 - _pips.Count * _pipGap / 2 + _pipGap / 2;
 
 						for (int i = 0; i < _pips.Count; i++) {
-								GameObject pippy = (GameObject)_pips [i];
+								GameObject pip = (GameObject)_pips [i];
 
-								pippy.transform.SetParent (transform.Find ("Pips").gameObject.transform);
-								pippy.transform.position = new Vector2 (istartX + (i * _pipGap), transform.Find ("Pips").gameObject.transform.position.y);
+								pip.transform.SetParent (transform.Find ("Pips").gameObject.transform);
+								pip.transform.position = new Vector2 (istartX + (i * _pipGap), transform.Find ("Pips").gameObject.transform.position.y);
 						}
 
 						SetCurrentPip ();
@@ -439,16 +439,16 @@ namespace ValnoNor.UI.SwipeMenu
 
 						for (int i = 0; i < _pips.Count; i++) {
 
-								GameObject pippy = (GameObject)_pips [i];
+								GameObject pip = (GameObject)_pips [i];
 
 								// The current page's pip hides "On" and shows only "Off". Every
 								// other pip shows both.
 								if (i == _currentPage) {
-										pippy.transform.Find ("On").gameObject.SetActive (false);										
-										pippy.transform.Find ("Off").gameObject.SetActive (true);
+										pip.transform.Find ("On").gameObject.SetActive (false);										
+										pip.transform.Find ("Off").gameObject.SetActive (true);
 								} else {
-										pippy.transform.Find ("On").gameObject.SetActive (true);
-										pippy.transform.Find ("Off").gameObject.SetActive (true);
+										pip.transform.Find ("On").gameObject.SetActive (true);
+										pip.transform.Find ("Off").gameObject.SetActive (true);
 								}
 						}
 
@@ -561,7 +561,7 @@ namespace ValnoNor.UI.SwipeMenu
 				/// Only a page less than one screen width from the centre can become current. If no
 				/// page is that close, the current page stays the same.
 				/// </summary>
-				private void GetNearestPage ()
+				private void SelectNearestPage ()
 				{
 						int nearestPage = -1;
 						float minDist = _screenWidth;
@@ -586,7 +586,7 @@ namespace ValnoNor.UI.SwipeMenu
 						// Input is blocked while paused and for 0.5 s afterwards, so the press
 						// that ended the pause does not also act on the menu.
 						if (Paused) {
-								unpauseDelay = MAX_UNPUASE_DELAY;
+								unpauseDelay = MAX_UNPAUSE_DELAY;
 								return;
 						}
 
@@ -652,7 +652,7 @@ namespace ValnoNor.UI.SwipeMenu
 										// While an arrow-started snap is running, a new press does
 										// not start a drag or a tap.
 										if (!_arrowPress) {
-												GetNearestPage ();
+												SelectNearestPage ();
 												_mouseDown = true;
 												_snapping = false;
 												_initialDragPos = currentPos;

@@ -25,9 +25,9 @@ namespace ValnoNor.UI.SwipeMenu
 
 
 
-				public void SetItemContent (GameObject tobj)
+				public void SetItemContent (GameObject content)
 				{
-						tobj.transform.parent = gameObject.transform.Find ("Content").gameObject.transform;
+						content.transform.parent = gameObject.transform.Find ("Content").gameObject.transform;
 				}
 
 

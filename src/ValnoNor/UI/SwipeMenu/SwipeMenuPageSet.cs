@@ -21,15 +21,15 @@ namespace ValnoNor.UI.SwipeMenu
 						gridGaps = new Vector2 (0, 0);
 				}
 
-				public void AddPage (SwipeMenuPage item)
+				public void AddPage (SwipeMenuPage page)
 				{
-						_pages.Add (item);
+						_pages.Add (page);
 				}
 
 
-				public void RemovePage (SwipeMenuPage item)
+				public void RemovePage (SwipeMenuPage page)
 				{
-						_pages.Remove (item);
+						_pages.Remove (page);
 				}
 
 
