@@ -14,7 +14,7 @@ namespace Tests
 	/// <summary>Build settings, the game camera's zoom and blur, screen grabs and the web view's sizes.</summary>
 	public class CameraTests : PlayerTest
 	{
-		private static void Screen(int width, int height)
+		private static void SetScreen(int width, int height)
 		{
 			UnityEngine.Screen.width = width;
 			UnityEngine.Screen.height = height;
@@ -41,7 +41,7 @@ namespace Tests
 		[InlineData(1024, 768, 1f)]
 		public void WidescreenZoomsOutAndAPopupBlurs(int width, int height, float zoom)
 		{
-			Screen(width, height);
+			SetScreen(width, height);
 			Player.Start("Splash");
 			Run("frames 5");
 			Assert.Equal(zoom, tk2dCamera.Instance.ZoomFactor);
@@ -62,7 +62,7 @@ namespace Tests
 		[Fact]
 		public void SavedScreenAreaHasThePixelSizeAndFormatOfItsFile()
 		{
-			Screen(2048, 1152);
+			SetScreen(2048, 1152);
 			Player.Start("Splash");
 			Run("frames 5");
 			SB_SplashScene scene = Find("Splash").GetComponent<SB_SplashScene>();
@@ -105,10 +105,10 @@ namespace Tests
 		[Fact]
 		public void InsetsAsPercentageBecomePixels()
 		{
-			Screen(1000, 500);
+			SetScreen(1000, 500);
 			Assert.Equal("t: 50, l: 100, b: 400, r: 800", new UniWebViewEdgeInsets(10, 10, 20, 20, true).ToString());
 			Assert.Equal("t: 10, l: 10, b: 20, r: 20", new UniWebViewEdgeInsets(10, 10, 20, 20, false).ToString());
-			Screen(999, 500);
+			SetScreen(999, 500);
 			Assert.Equal("t: 50, l: 99, b: 400, r: 799", new UniWebViewEdgeInsets(10, 10, 20, 20, true).ToString());
 		}
 

@@ -20,7 +20,7 @@ namespace Tests
 	/// <summary>The game framework, through the player's example game.</summary>
 	public class GameTests : PlayerTest
 	{
-		private const string DS = "SB_DifficultySelect(Clone)";
+		private const string DIFFICULTY = "SB_DifficultySelect(Clone)";
 		private const string PAUSE = "SB_GamePausedPopup(Clone)/panel/";
 		private const string HELP = "SB_HelpPopup(Clone)";
 		private const string QUIT = "SB_GameQuitPopup(Clone)/panel/";
@@ -36,7 +36,7 @@ namespace Tests
 
 		private static GameDataVO GameData() { return SB_UserProfileManager.instance.CurrentProfile.gameData[0]; }
 
-		private static string Sprite(string path) { return Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
+		private static string SpriteName(string path) { return Find(path).GetComponent<tk2dSprite>().CurrentSprite.name; }
 
 		private static object Call(object target, string method)
 		{
@@ -65,10 +65,10 @@ namespace Tests
 			Run("press SB_UIControls/ui_pause_btn");
 			Assert.Equal(SB_BaseView.STATE_PAUSED, game.State());
 			Assert.Equal("Paused", TextAt(PAUSE + "text/title"));
-			Assert.Equal("ui_button_audio_on", Sprite(PAUSE + "music_btn/Sprite"));
+			Assert.Equal("ui_button_audio_on", SpriteName(PAUSE + "music_btn/Sprite"));
 			Run("press " + PAUSE + "music_btn");
 			Assert.True(SB_SoundManager.instance.muted);
-			Assert.Equal("ui_button_audio_off", Sprite(PAUSE + "music_btn/Sprite"));
+			Assert.Equal("ui_button_audio_off", SpriteName(PAUSE + "music_btn/Sprite"));
 			Run("press " + PAUSE + "continue_btn");
 			Assert.Null(Find(PAUSE));
 			Assert.Equal(SB_BaseView.STATE_INTRO_COMPLETE, game.State());
@@ -97,13 +97,13 @@ namespace Tests
 		public void DifficultySelectOpensLevelsUpToOnePastSkill_GameOverUnlocksTheNextWithItsPadlock()
 		{
 			StartGame();
-			Assert.True(Find(DS + "/level1_btn").GetComponent<SB_Button>().isActive);
-			Assert.False(Find(DS + "/level2_btn").GetComponent<SB_Button>().isActive);
-			Assert.NotNull(Find(DS + "/level2_btn/lock"));
-			Run("press " + DS + "/level2_btn");
-			Assert.True(Logged("cannot press '" + DS + "/level2_btn'"));
-			Run("press " + DS + "/level1_btn");
-			Assert.Null(Find(DS));
+			Assert.True(Find(DIFFICULTY + "/level1_btn").GetComponent<SB_Button>().isActive);
+			Assert.False(Find(DIFFICULTY + "/level2_btn").GetComponent<SB_Button>().isActive);
+			Assert.NotNull(Find(DIFFICULTY + "/level2_btn/lock"));
+			Run("press " + DIFFICULTY + "/level2_btn");
+			Assert.True(Logged("cannot press '" + DIFFICULTY + "/level2_btn'"));
+			Run("press " + DIFFICULTY + "/level1_btn");
+			Assert.Null(Find(DIFFICULTY));
 			Run("press ExampleGame/btn_done", "frames 10");
 			Assert.Equal(1, GameData().skillLevel);
 			Assert.True(GameData().unlockRequired);
@@ -111,15 +111,15 @@ namespace Tests
 			Run("load ExampleGame");
 			Assert.False(GameData().unlockRequired);
 			Run("frames 1");
-			GameObject padlock = Find(DS + "/level2_btn/lock");
+			GameObject padlock = Find(DIFFICULTY + "/level2_btn/lock");
 			Assert.NotNull(padlock);
-			Assert.True(Find(DS + "/level2_btn").GetComponent<SB_Button>().isActive);
+			Assert.True(Find(DIFFICULTY + "/level2_btn").GetComponent<SB_Button>().isActive);
 			Run("frames 10");
 			Assert.False(padlock.activeSelf);
 			Assert.Equal("unlock", padlock.transform.Find("padlock").GetComponent<tk2dSpriteAnimator>().CurrentClip.name);
-			Assert.NotNull(Find(DS + "/level3_btn/lock"));
-			Assert.False(Find(DS + "/level3_btn").GetComponent<SB_Button>().isActive);
-			Run("press " + DS + "/level2_btn");
+			Assert.NotNull(Find(DIFFICULTY + "/level3_btn/lock"));
+			Assert.False(Find(DIFFICULTY + "/level3_btn").GetComponent<SB_Button>().isActive);
+			Run("press " + DIFFICULTY + "/level2_btn");
 			Assert.True(Logged("ButtonName=skilllevel_1"));
 		}
 
@@ -127,7 +127,7 @@ namespace Tests
 		public void LeavingTheGameSavesPlaysTimeAndSkillInTheProfile()
 		{
 			StartGame();
-			Run("press " + DS + "/level1_btn", "frames 45");
+			Run("press " + DIFFICULTY + "/level1_btn", "frames 45");
 			string file = Path.Combine(Data, "user1", "profile.xml");
 			Assert.False(File.Exists(file));
 			Run("press ExampleGame/btn_done", "frames 10");
@@ -144,13 +144,13 @@ namespace Tests
 		public void FinishedSceneCountsTheScoreUpOverTwoSecondsAndCollectsEachStickerOnce()
 		{
 			StartGame();
-			Run("press " + DS + "/level1_btn");
+			Run("press " + DIFFICULTY + "/level1_btn");
 			for (int i = 0; i < 5; i++) Run("press ExampleGame/target");
 			Run("press ExampleGame/btn_done", "frames 8");
 			ExampleGameFinished finished = Find(FINISHED).GetComponent<ExampleGameFinished>();
 			FieldInfo score = Field(finished, "_scoreInt");
 			Assert.Equal("-1,1", SB_UserProfileManager.instance.CurrentProfile.collectedStickers);
-			Assert.Equal("sticker_star", Sprite(FINISHED + "/Panel/StickerHolder/sticker"));
+			Assert.Equal("sticker_star", SpriteName(FINISHED + "/Panel/StickerHolder/sticker"));
 			Run("frames 30");
 			Assert.InRange((int)score.GetValue(finished), 1, 4);
 			Run("frames 45");
@@ -159,7 +159,7 @@ namespace Tests
 			Run("press " + FINISHED + "/nextgame_btn", "frames 10");
 			Assert.Equal(2, Count("Flurry: logEvent ExampleGameFinished_SceneStarted"));
 			Assert.Equal("-1,1,2", SB_UserProfileManager.instance.CurrentProfile.collectedStickers);
-			Assert.Equal("sticker_heart", Sprite(FINISHED + "/Panel/StickerHolder/sticker"));
+			Assert.Equal("sticker_heart", SpriteName(FINISHED + "/Panel/StickerHolder/sticker"));
 			Run("load " + FINISHED, "frames 2");
 			Assert.Equal("-1,1,2", SB_UserProfileManager.instance.CurrentProfile.collectedStickers);
 			Assert.Null(Find(FINISHED + "/Panel/StickerHolder"));
@@ -219,7 +219,7 @@ namespace Tests
 				game.CurrentPopup.OnOptionChosen += (popup, option) => answers.Add(option);
 				Run("frames 1");
 				Assert.Equal("Ada", TextAt(DELETE + "profile/name"));
-				Assert.Equal("avatar_cat", Sprite(DELETE + "profile/pic"));
+				Assert.Equal("avatar_cat", SpriteName(DELETE + "profile/pic"));
 				Assert.Null(Find(DELETE + "profile/custom_pic"));
 				Run("press " + DELETE + button);
 				Assert.Null(Find(DELETE));
@@ -256,11 +256,11 @@ namespace Tests
 		public void GetNextGameAtTheEndOfTheOrderReloadsTheGame()
 		{
 			StartGame();
-			Run("press " + DS + "/level1_btn", "press ExampleGame/btn_next", "frames 10");
+			Run("press " + DIFFICULTY + "/level1_btn", "press ExampleGame/btn_next", "frames 10");
 			Assert.Equal(2, Count("Flurry: logEvent ExampleGame_SceneStarted"));
 			Assert.Equal("ExampleGame", Application.loadedLevelName);
 			Assert.Equal(2, GameData().numberOfPlays);
-			Assert.NotNull(Find(DS));
+			Assert.NotNull(Find(DIFFICULTY));
 			Assert.False(Logged("no such scene"));
 		}
 	}

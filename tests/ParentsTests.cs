@@ -53,7 +53,7 @@ namespace Tests
 			Run("press " + Gate + "step2/tick_btn");
 		}
 
-		private void Type(string code)
+		private void EnterCode(string code)
 		{
 			foreach (char c in code) Run("press " + Redeem + "Keyboard/" + c);
 			Run("press " + Redeem + "ok_btn");
@@ -289,7 +289,7 @@ namespace Tests
 			Player.Start("RedeemCode");
 			Assert.Equal("Redeem a code", TextAt(Redeem + "text/title"));
 			Assert.Null(Status());
-			Type("AB1");
+			EnterCode("AB1");
 			Assert.Equal("Sorry, that code is not right.", Status());
 			Assert.Null(Find(Redeem + "input_code/text_input"));
 			Run("press " + Redeem + "Keyboard/Z", "press " + Redeem + "Keyboard/delete", "press " + Redeem + "Keyboard/Q");
@@ -300,7 +300,7 @@ namespace Tests
 			{
 				SB_Globals.PACK_CODES = new string[,] { { "3", "Pack7" } };
 				Run("press " + Redeem + "Keyboard/delete");
-				Type("PACK7");
+				EnterCode("PACK7");
 				Assert.Equal("Thank you! Your pack is unlocked.", Status());
 				Assert.True(SB_UserProfileManager.instance.PackIsUnlocked(3));
 				Assert.True(Logged("Flurry: logEvent PackUnlocked_3"));
@@ -308,7 +308,7 @@ namespace Tests
 				Assert.Equal("unlock_image_3", Find(Redeem + "unlocked_content/image").GetComponent<tk2dSprite>().CurrentSprite.name);
 
 				Run("load RedeemCode", "frames 2");
-				Type("PACK7");
+				EnterCode("PACK7");
 				Assert.Equal("That code has already been used.", Status());
 				Assert.Equal(1, Count("PackUnlocked_3"));
 			}
@@ -317,7 +317,7 @@ namespace Tests
 				SB_Globals.PACK_CODES = null;
 			}
 			Run("load RedeemCode", "frames 2");
-			Type("RESET");
+			EnterCode("RESET");
 			Assert.Equal("Packs reset", Status());
 			Assert.False(SB_UserProfileManager.instance.PackIsUnlocked(3));
 			Assert.False(Logged("Exception"));
