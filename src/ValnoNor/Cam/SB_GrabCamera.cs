@@ -69,7 +69,7 @@ namespace ValnoNor.Cam {
 
 			// Clear colour with ARGB32 keeps alpha, so areas with nothing drawn come out
 			// transparent.
-			Texture2D grab 								= new Texture2D((int)rect.width, (int)rect.height, TextureFormat.ARGB32, true);
+			Texture2D grab 										= new Texture2D((int)rect.width, (int)rect.height, TextureFormat.ARGB32, true);
 			Debug.Log("[SB_GrabCamera] rect: " + rect);
 			grab.ReadPixels(rect, 0, 0);
 			grab.Apply();
